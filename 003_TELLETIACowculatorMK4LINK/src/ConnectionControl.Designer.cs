@@ -108,7 +108,7 @@ namespace TELLETIA.Cowculator.MK4LINK
 		public ConnectionControl(MK3SLINK.Micro.SerialDirections Direction, MK3SLINK.Cow Cows)
 		{
 			InitializeComponent();
-			if(Direction == MK3SLINK.Micro.SerialDirections.Download)
+			if(Direction == MK3SLINK.Micro.SerialDirections.Get)
 			{
 				this.MicroUploadButton.Text = "Download";
 				this.label1.Text = "Click the Download Button To Begin";

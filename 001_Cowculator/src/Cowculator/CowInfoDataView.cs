@@ -1431,13 +1431,13 @@ namespace Cowculator
 			// enough to refresh the chart.
 			this.IPFeedPane = new GraphPane(panel1.ClientRectangle,
 				"Feed Information", "", "");
-			IPFeedPane.Title = "Feed Information";
-			IPFeedPane.FontSpec.IsItalic = false;
-			IPFeedPane.FontSpec.Size = 26;
-			IPFeedPane.FontSpec.Family = "Times";
-			IPFeedPane.PaneFill = new Fill(Color.White,
+			IPFeedPane.Title.Text = "Feed Information";
+			IPFeedPane.Title.FontSpec.IsItalic = false;
+			IPFeedPane.Title.FontSpec.Size = 26;
+			IPFeedPane.Title.FontSpec.Family = "Times";
+			IPFeedPane.Fill = new Fill(Color.White,
 				Color.LightBlue, 45F);
-			IPFeedPane.AxisFill.Type = FillType.None;
+			IPFeedPane.Chart.Fill.Type = FillType.None;
 
 			IPFeedPane.Legend.Position = LegendPos.Right;
 			IPFeedPane.Legend.Location = new Location(0.95f, 0.15f,
@@ -2163,9 +2163,9 @@ namespace Cowculator
 			MK3SLINK.Cow.Data CowInfo = CowData.GetCow(new MK3SLINK.Cow.Data(Pos));
 			this.milkRecordingsPane = new GraphPane(this.panel2.ClientRectangle,
 				"Milk Recordings", "Recording", "Milk Yield (Litres)");
-			milkRecordingsPane.Title = "Milk Yield Graph";
-			milkRecordingsPane.XAxis.Title = "Recording";
-			milkRecordingsPane.YAxis.Title = "Litres";
+			milkRecordingsPane.Title.Text = "Milk Yield Graph";
+			milkRecordingsPane.XAxis.Title.Text = "Recording";
+			milkRecordingsPane.YAxis.Title.Text = "Litres";
 			// The recordings are plotted newest first. The text labels "3","2","1","0" name the
 			// recording numbers at x positions 1 to 4.
 			double[] yVals = new double[]{CowInfo.Milk.MilkRecording3, CowInfo.Milk.MilkRecording2,
@@ -2175,13 +2175,13 @@ namespace Cowculator
 			string[] labels = new string[]{"3","2","1","0"};
 			milkRecordingsPane.AddCurve("Milk Yields (Ltrs / Min)", xVals, yVals, Color.Red);
 			// Set the XAxis to Text
-			this.milkRecordingsPane.XAxis.IsTicsBetweenLabels = true;
-			this.milkRecordingsPane.XAxis.TextLabels = labels;
+			this.milkRecordingsPane.XAxis.MajorTic.IsBetweenLabels = true;
+			this.milkRecordingsPane.XAxis.Scale.TextLabels = labels;
 			// With a text axis, the x values only position the points, and the labels come from
 			// TextLabels.
 			this.milkRecordingsPane.XAxis.Type = AxisType.Text;
-			this.milkRecordingsPane.XAxis.ScaleFontSpec.Size = 10f;
-			milkRecordingsPane.AxisFill = new Fill(Color.White, Color.LightBlue, 45F);
+			this.milkRecordingsPane.XAxis.Scale.FontSpec.Size = 10f;
+			milkRecordingsPane.Chart.Fill = new Fill(Color.White, Color.LightBlue, 45F);
 
 			this.milkRecordingsPane.AxisChange(e.Graphics);
 			this.milkRecordingsPane.Draw(e.Graphics);

@@ -393,7 +393,7 @@ namespace Cowculator
 			{
 				this.label3.Text = "Cows with Yields Above "+this.textBox1.Text;
 				this.listView2.Items.Clear();
-				Filter = CowData.FilterCows(Cow.SearchCol.MYAbove, float.Parse(this.textBox1.Text));
+				Filter = CowData.FilterCows(Cow.SearchCol.AboveMilkYield, float.Parse(this.textBox1.Text));
 				for (int loop = 0; loop < Filter.NumCows(); loop++)
 				{
 					if (this.checkBox_IncDryCows.Checked == false || ((this.checkBox_IncDryCows.Checked == true) && (Filter.GetCow(loop).Warnings.Dry == false)))
@@ -408,7 +408,7 @@ namespace Cowculator
 			{
 				this.label3.Text = "Cows with Yields Below "+this.textBox1.Text;
 				this.listView2.Items.Clear();
-				Filter = CowData.FilterCows(Cow.SearchCol.MYBelow, float.Parse(this.textBox1.Text));
+				Filter = CowData.FilterCows(Cow.SearchCol.BelowMilkYield, float.Parse(this.textBox1.Text));
 				for (int loop = 0; loop < Filter.NumCows(); loop++)
 				{
 					if (this.checkBox_IncDryCows.Checked == false || ((this.checkBox_IncDryCows.Checked == true) && (Filter.GetCow(loop).Warnings.Dry == false)))
