@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Cowculator;
@@ -15,6 +16,24 @@ public class MainFormTests
 		MainForm main = new MainForm();
 		main.Show();
 		return main;
+	}
+
+	// Starts the main window on a herd file holding cows 12 (Daisy) and 7 (Buttercup), group 0.
+	static MainForm StartWithHerd()
+	{
+		Cow herd = new Cow();
+		herd.CreateCow(12).Name = "Daisy";
+		herd.GetCow(new Cow.Data(12)).TagCode = "0000000000000012";
+		herd.CreateCow(7).Name = "Buttercup";
+		herd.GetCow(new Cow.Data(7)).TagCode = "0000000000000007";
+		Directory.CreateDirectory(Path.GetDirectoryName(HerdFile.Replace('\\', '/')));
+		Assert.True(new CowSerializer().SaveCowSerialization(HerdFile, herd));
+		return Start();
+	}
+
+	static Cow Herd(MainForm main)
+	{
+		return (Cow)typeof(MainForm).GetField("CowData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
 	}
 
 	static ListView CowList(Form main)
@@ -54,5 +73,151 @@ public class MainFormTests
 		Assert.Equal("Daisy", CowList(again).Items[0].SubItems[2].Text);
 		Assert.Equal("0012", CowList(again).Items[0].Text);
 		again.Dispose();
+	}
+
+	[Fact]
+	public void CowInformationEditsTheCowAndAddsAJournalEntry()
+	{
+		MainForm main = StartWithHerd();
+		CowList(main).Items[1].Selected = true;
+		Ui.Run(() => Ui.Menu(main, "Cows", "Cow Information"), cowInfo =>
+		{
+			Ui.Find<TextBox>(cowInfo, "CowName").Text = "Buttercup II";
+			TreeView journal = Ui.Find<TreeView>(cowInfo, "treeView1");
+			journal.SelectedNode = journal.Nodes[0];
+			Ui.Run(() => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(journal, new object[] {EventArgs.Empty}), entry =>
+			{
+				Ui.Find<TextBox>(entry, "EntryTitle").Text = "Lame";
+				Ui.Find<TextBox>(entry, "EntryText").Text = "Front left foot\r\nSee vet";
+				Ui.Click(entry, "OKButton");
+			});
+			cowInfo.Close();
+		});
+		Assert.Equal("Buttercup II", CowList(main).Items[1].SubItems[2].Text);
+		Cow.Data.JournalEvent entryMade = (Cow.Data.JournalEvent)Herd(main).GetCow(new Cow.Data(7)).Journal[0];
+		Assert.Equal("Lame", entryMade.Title);
+		Assert.Equal("Front left foot\r\nSee vet", entryMade.Text);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void CowOperationsMovesCowsAndFindsOneByTagCode()
+	{
+		MainForm main = StartWithHerd();
+		Ui.Run(() => Ui.Menu(main, "Cows", "Cow Operations"), cowOp =>
+		{
+			ListView cows = Ui.Find<ListView>(cowOp, "listView2");
+			foreach (ListViewItem item in cows.Items)
+				item.Selected = true;
+			cows.ContextMenu.MenuItems[3].PerformClick();
+			Ui.Find<ListView>(cowOp, "listView1").Items[0].Selected = true;
+			Ui.Find<RadioButton>(cowOp, "GoSearch_TagCode").Checked = true;
+			Ui.Find<TextBox>(cowOp, "textBox1").Text = "0000000000000007";
+			Ui.Click(cowOp, "GoSearchButton");
+			Assert.Equal(3, Ui.Find<ListView>(cowOp, "listView1").SelectedIndices[0]);
+			Assert.Equal("0007", cows.SelectedItems[0].Text);
+			cowOp.Close();
+		});
+		Assert.Equal("3", CowList(main).Items[0].SubItems[1].Text);
+		Assert.Equal("3", CowList(main).Items[1].SubItems[1].Text);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void GroupOperationsSetsAWarningOnAGroup()
+	{
+		MainForm main = StartWithHerd();
+		Herd(main).GetCow(new Cow.Data(7)).Group = 2;
+		Ui.Run(() => Ui.Menu(main, "Cows", "Group Operations"), groupOp =>
+		{
+			Ui.Find<CheckedListBox>(groupOp, "checkedListBox1").SetItemChecked(2, true);
+			((CheckBox)Ui.Find<ListView>(groupOp, "listView1").Controls[1]).Checked = true;
+			Ui.Click(groupOp, "button2");
+			groupOp.Close();
+		});
+		Assert.True(Herd(main).GetCow(new Cow.Data(7)).Warnings.Vet);
+		Assert.False(Herd(main).GetCow(new Cow.Data(12)).Warnings.Vet);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void EditGroupsChangesAGroupsRations()
+	{
+		MainForm main = StartWithHerd();
+		Ui.Run(() => Ui.Menu(main, "Cows", "Edit Groups"), editGroups =>
+		{
+			Ui.Find<ComboBox>(editGroups, "groupSelectionComboBox").SelectedIndex = 2;
+			Ui.Find<NumericUpDown>(editGroups, "Min0").Value = 3;
+			Ui.Find<NumericUpDown>(editGroups, "Max0").Value = 12;
+			Ui.Click(editGroups, "OkButton");
+		});
+		Assert.Equal(3f, Herd(main).Settings.GetGroup(2).minFeed);
+		Assert.Equal(12f, Herd(main).Settings.GetGroup(2).maxFeed);
+		main.Dispose();
+	}
+
+	static void Choose(Form import, string which, string file)
+	{
+		Ui.Find<CheckBox>(import, "CheckBox_" + which).Checked = true;
+		ComboBox files = Ui.Find<ComboBox>(import, "ComboBox_" + which);
+		files.Items.Insert(0, file);
+		files.SelectedIndex = 0;
+	}
+
+	[Fact]
+	public void ImportReadsCowDataSettingsAndNmrFiles()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "cowculator-import");
+		Directory.CreateDirectory(dir);
+		string cowData = Path.Combine(dir, "CowData.telletia");
+		File.WriteAllText(cowData, "21,4.5,22.5,120,0,0,1,0,0,0,0,0,0,1,0000000000000021,Rosie,01/03/2024,2,0,0,0,0,0,0,0,0,20,21,22,23,0,0,0,0,0,0,0,0,0\n");
+		string settings = Path.Combine(dir, "CowData.cfg");
+		StringWriter cfg = new StringWriter();
+		cfg.Write("TELLETIA Cowculator Configuration File\n[CONFIG]\n");
+		string[] values = new string[30];
+		for (int i = 0; i < 30; i++)
+			values[i] = "0";
+		values[0] = "15"; values[15] = "3"; values[16] = "4"; values[19] = "2"; values[20] = "3";
+		for (int i = 0; i < 30; i++)
+			cfg.Write(("Setting " + i).PadRight(20) + values[i] + "\n");
+		for (int i = 0; i < 16; i++)
+			cfg.Write("01,002,009,0000.4,Imported group " + i + "\n");
+		File.WriteAllText(settings, cfg.ToString());
+		string nmr = Path.Combine(dir, "DSMEMBER.DAT");
+		File.WriteAllText(nmr, "HD,240315,x\nS1,0,21,0,x,2,3,x\nC3,Rosie Red,x\nS3,240315,a,b,c,253,x\nS5,950312,x\n");
+
+		MainForm main = StartWithHerd();
+		Ui.Run(() => Ui.Menu(main, "File", "Import"), import =>
+		{
+			Choose(import, "CowData", cowData);
+			Choose(import, "Settings", settings);
+			Choose(import, "NMR", nmr);
+			Ui.Click(import, "button2");
+			import.Close();
+		});
+
+		Cow herd = Herd(main);
+		Assert.Equal(1, CowList(main).Items.Count);
+		Assert.Equal("Rosie Red", CowList(main).Items[0].SubItems[2].Text);
+		Assert.Equal(25.3f, herd.GetCow(0).Milk.MilkYield, 3);
+		Assert.Equal("12/03/1995", herd.GetCow(0).CalvingDate);
+		Assert.Equal("COM3", herd.Settings.IP_Comm);
+		Assert.Equal(3, herd.Settings.MilkingsPerDAY);
+		Assert.Equal("Imported group 5", herd.Settings.GetGroup(5).Name);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void AnUnhandledErrorIsShownInTheCrashForm()
+	{
+		string report = null;
+		MethodInfo handler = typeof(MainForm).GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static);
+		Ui.Run(() => handler.Invoke(null, new object[] {null, new ThreadExceptionEventArgs(new InvalidOperationException("the herd is on fire"))}), crash =>
+		{
+			report = Ui.Find<TextBox>(crash, "textBox1").Text;
+			crash.Close();
+		});
+		Assert.Contains("has crashed", report);
+		Assert.Contains("the herd is on fire", report);
 	}
 }

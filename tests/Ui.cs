@@ -15,15 +15,21 @@ public class Ui
 	private readonly Queue<Action<Form>> Handlers;
 	private readonly List<Form> Seen = new List<Form>();
 	private readonly List<Timer> Timers = new List<Timer>();
+	private Exception Failure;
+	// Only the innermost Run drives dialogs, so a test's nested Run gets the dialogs it opens.
+	private static Ui Active;
 
 	private Ui(Action<Form>[] handlers)
 	{
 		Handlers = new Queue<Action<Form>>(handlers);
+		Seen.AddRange(Open());
 	}
 
 	public static Ui Run(Action act, params Action<Form>[] handlers)
 	{
 		Ui ui = new Ui(handlers);
+		Ui outer = Active;
+		Active = ui;
 		ui.StartTimer();
 		try
 		{
@@ -31,9 +37,12 @@ public class Ui
 		}
 		finally
 		{
+			Active = outer;
 			foreach (Timer timer in ui.Timers)
 				timer.Dispose();
 		}
+		if (ui.Failure != null)
+			throw new Exception("A dialog's handler failed", ui.Failure);
 		return ui;
 	}
 
@@ -50,6 +59,8 @@ public class Ui
 
 	private void Tick(object sender, EventArgs e)
 	{
+		if (Active != this)
+			return;
 		foreach (Form form in new List<Form>(Open()))
 		{
 			if (!form.Modal || !form.Visible || Seen.Contains(form))
@@ -64,9 +75,16 @@ public class Ui
 			else
 			{
 				StartTimer();
-				if (Handlers.Count > 0)
-					Handlers.Dequeue()(form);
-				else
+				try
+				{
+					if (Handlers.Count > 0)
+						Handlers.Dequeue()(form);
+				}
+				catch (Exception x)
+				{
+					Failure = Failure ?? x;
+				}
+				if (form.DialogResult == DialogResult.None)
 					form.Close();
 			}
 		}

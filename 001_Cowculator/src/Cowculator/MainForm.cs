@@ -307,8 +307,8 @@ namespace Cowculator
 		private void menuCowInfo_Click(object sender, System.EventArgs e)
 		{
 			if (listView1.Items.Count == 0)
-				new CowInfo(CowData).ShowDialog();
-			else if (listView1.SelectedItems.Count == 0)
+				return;
+			if (listView1.SelectedItems.Count == 0)
 				new CowInfo(listView1.Items[0].Text, CowData).ShowDialog();
 			else
 				new CowInfo(listView1.SelectedItems[0].Text, CowData).ShowDialog();
