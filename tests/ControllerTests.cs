@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Cowculator;
 using System.Windows.Forms;
 using MK3SLINK;
 using Xunit;
@@ -21,6 +23,190 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		buttercup.TagCode = "0000000000000007";
 		buttercup.Warnings.Dry = true;
 		return herd;
+	}
+
+	static MainForm StartWith(Cow herd)
+	{
+		string herdFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\TELLETIA Cowculator\\CowData.ccf";
+		Directory.CreateDirectory(Path.GetDirectoryName(herdFile.Replace('\\', '/')));
+		new CowSerializer().SaveCowSerialization(herdFile, herd);
+		MainForm main = new MainForm();
+		main.Show();
+		return main;
+	}
+
+	static Cow HerdOf(MainForm main)
+	{
+		return (Cow)typeof(MainForm).GetField("CowData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+	}
+
+	static Cow Download()
+	{
+		MeridianInterface link = new MeridianInterface();
+		Ui.Run(() => Assert.True(link.Micro("COM1", MeridianInterface.IODirection.Get, new Cow(), 2, false)));
+		return link.GetCows();
+	}
+
+	[Fact]
+	public void TheMainWindowSendsTheHerdWithItsDeletionsAndGetsItBack()
+	{
+		Cow herd = Herd();
+		herd.CreateCow(99).TagCode = "0000000000000099";
+		MainForm main = StartWith(herd);
+		Ui ui = Ui.Run(() => Ui.Menu(main, "Controllers", "Send to In Parlour"), micro => Ui.Click(micro, "MicroUploadButton"));
+		Assert.Empty(ui.Messages);
+		Assert.True(Download().CowExists(99));
+
+		HerdOf(main).Delete(HerdOf(main).GetCowIndex(new Cow.Data(99)));
+		HerdOf(main).Settings.DeleteCowsOnSend = true;
+		HerdOf(main).GetCow(new Cow.Data(12)).Group = 9;
+		Ui.Run(() => Ui.Menu(main, "Controllers", "Send to In Parlour"), micro => Ui.Click(micro, "MicroUploadButton"));
+		Assert.False(Download().CowExists(99));
+
+		HerdOf(main).GetCow(new Cow.Data(12)).Group = 5;
+		Ui.Run(() => Ui.Menu(main, "Controllers", "Get from In Parlour"), micro => Ui.Click(micro, "MicroUploadButton"));
+		Assert.Equal(9, HerdOf(main).GetCow(new Cow.Data(12)).Group);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void LeadFeedInformationIsSentAndReadBack()
+	{
+		Cow herd = Herd();
+		Micro send = new Micro("COM1", Micro.SerialDirections.SendLeadFeedInfo, herd);
+		send.LeadFeedInformation = new LeadFeedInfo(true, 4, 1.5m, 8m);
+		send.LeadFeedInformation.EnabledMigration = true;
+		send.LeadFeedInformation.MigratoryGroup = 5;
+		Micro get = new Micro("COM1", Micro.SerialDirections.GetLeadFeedInfo, herd);
+		Ui ui = Ui.Run(() =>
+		{
+			send.SendLeadFeedInfo();
+			get.GetLeadFeedInfo();
+		});
+		Assert.Empty(ui.Messages);
+		LeadFeedInfo back = get.LeadFeedInformation;
+		Assert.True(back.Enabled);
+		Assert.Equal(4, back.Group);
+		Assert.Equal(1.5m, back.IncrementPerDay);
+		Assert.Equal(8m, back.Maximum);
+		Assert.True(back.EnabledMigration);
+		Assert.Equal(5, back.MigratoryGroup);
+	}
+
+	[Fact]
+	public void MicroLiteUploadsAndDownloads()
+	{
+		Cow back = new Cow();
+		Ui ui = Ui.Run(() =>
+		{
+			Assert.True(new MicroLite("COM1", MicroLite.SerialDirections.Send, Herd()).UploadData());
+			Assert.True(new MicroLite("COM1", MicroLite.SerialDirections.Get, back).DownloadData());
+		});
+		Assert.Empty(ui.Messages);
+		Assert.Equal(2, back.NumCows());
+		Assert.Equal(3, back.GetCow(new Cow.Data(12)).Group);
+		Assert.Equal("0000000000001234", back.GetCow(new Cow.Data(12)).TagCode);
+		Assert.True(back.GetCow(new Cow.Data(7)).Warnings.Dry);
+	}
+
+	[Fact]
+	public void MeridianInterfaceSendsAndGetsTheOutOfParlourCowsAndTheirAttentions()
+	{
+		Cow herd = Herd();
+		herd.GetCow(new Cow.Data(12)).OOP_Feed.FeedA = 2.5f;
+		herd.GetCow(new Cow.Data(12)).OOP_Feed.UneatenA = 1.5f;
+		herd.GetCow(new Cow.Data(7)).OOP_Feed.UneatenB = 0.5f;
+		MeridianInterface link = new MeridianInterface();
+		Ui ui = Ui.Run(() =>
+		{
+			Assert.True(link.OutOfParlour("COM1", MeridianInterface.IO_OutofParlourDataRequest.CowData, MeridianInterface.IODirection.Send, herd, 2, false));
+			Assert.True(link.OutOfParlour("COM1", MeridianInterface.IO_OutofParlourDataRequest.CowData, MeridianInterface.IODirection.Get, new Cow(), 2, false));
+		});
+		Assert.Empty(ui.Messages);
+		Cow back = link.GetCows();
+		Assert.Equal(2, back.NumCows());
+		Assert.Equal(2.5f, back.GetCow(new Cow.Data(12)).OOP_Feed.FeedA);
+		Assert.Equal(3, back.GetCow(new Cow.Data(12)).Group);
+
+		Ui.Run(() => Assert.True(link.OutOfParlour("COM1", MeridianInterface.IO_OutofParlourDataRequest.Attentions, MeridianInterface.IODirection.Get, null, 2, false)));
+		oopAttention.Attn[] attentions = link.GetAttnetionList();
+		Assert.Equal("Cow 7 Has 0000.5 of Feed Left (Bin B)", attentions[1].Message);
+		Assert.Equal("Cow 12 Has 0001.5 of Feed Left (Bin A)", attentions[2].Message);
+		Assert.Equal(0, attentions[3].Error);
+	}
+
+	[Fact]
+	public void TheMainWindowKeepsTheAttentionList()
+	{
+		Cow herd = Herd();
+		herd.GetCow(new Cow.Data(12)).OOP_Feed.UneatenA = 3f;
+		Ui.Run(() => new OutOfParlour("COM1", OutOfParlour.SerialDirections.Send, herd).UploadData());
+		MainForm main = StartWith(herd);
+		Ui.Run(() => Ui.Menu(main, "Controllers", "Attentions"), attention => Ui.Click(attention, "MicroUploadButton"));
+		Assert.Equal(12, HerdOf(main).AttentionList[1].Cow);
+		Assert.Equal(30, HerdOf(main).AttentionList[1].Extra);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void TheMeridianMonitorFindsTheBusAndShowsItsTraffic()
+	{
+		MainForm main = StartWith(Herd());
+		string traffic = null;
+		Ui ui = Ui.Run(DialogResult.Yes, () => Ui.Menu(main, "Controllers", "Meridian Monitor"), monitor =>
+		{
+			Timer stop = new Timer();
+			stop.Interval = 1500;
+			stop.Tick += delegate
+			{
+				stop.Stop();
+				traffic = Ui.Find<RichTextBox>(monitor, "richTextBox1").Text;
+				Ui.Click(monitor, "button_Stop");
+			};
+			stop.Start();
+			Ui.Click(monitor, "button_Start");
+		});
+		Assert.Contains("Meridian Bus found on COM1:", ui.Messages[0]);
+		Assert.Contains("208, 9, 255", traffic);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void ASendWithNoControllerOnAnyPortSaysSo()
+	{
+		string empty = Path.Combine(Path.GetTempPath(), "cowculator-no-bus");
+		Directory.CreateDirectory(empty);
+		string bus = Environment.GetEnvironmentVariable("COWCULATOR_SERIAL_DIR");
+		Environment.SetEnvironmentVariable("COWCULATOR_SERIAL_DIR", empty);
+		try
+		{
+			Ui ui = Ui.Run(() => Assert.False(new Micro("COM1", Micro.SerialDirections.Send, Herd()).UploadData()));
+			Assert.Equal(new string[] {"Error: Could not find a vaild com port connected to the meridian bus."}, ui.Messages);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("COWCULATOR_SERIAL_DIR", bus);
+		}
+	}
+
+	[Fact]
+	public void CancelDuringADownloadStopsQuietly()
+	{
+		Micro micro = new Micro("COM1", Micro.SerialDirections.Get, new Cow());
+		Ui ui = Ui.Run(() => micro.ShowDialog(), form =>
+		{
+			Timer cancel = new Timer();
+			cancel.Interval = 300;
+			cancel.Tick += delegate
+			{
+				cancel.Stop();
+				Ui.Click(form, "MicroCancelButton");
+			};
+			cancel.Start();
+			Ui.Click(form, "MicroUploadButton");
+		});
+		Assert.Empty(ui.Messages);
+		Assert.Equal(DialogResult.Cancel, micro.DialogResult);
 	}
 
 	[Fact]

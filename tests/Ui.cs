@@ -11,7 +11,7 @@ using System.Windows.Forms;
 public class Ui
 {
 	public readonly List<string> Messages = new List<string>();
-	public DialogResult Answer = DialogResult.OK;
+	private DialogResult Answer;
 	private readonly Queue<Action<Form>> Handlers;
 	private readonly List<Form> Seen = new List<Form>();
 	private readonly List<Timer> Timers = new List<Timer>();
@@ -27,7 +27,13 @@ public class Ui
 
 	public static Ui Run(Action act, params Action<Form>[] handlers)
 	{
+		return Run(DialogResult.OK, act, handlers);
+	}
+
+	public static Ui Run(DialogResult answer, Action act, params Action<Form>[] handlers)
+	{
 		Ui ui = new Ui(handlers);
+		ui.Answer = answer;
 		Ui outer = Active;
 		Active = ui;
 		ui.StartTimer();

@@ -423,11 +423,11 @@ namespace MK3SLINK
 
 				Application.DoEvents();
 
-				// OK is set before the transfer. A later failure or cancel still closes the form,
-				// and cancel overrides the result with Cancel.
-				DialogResult = DialogResult.OK;
-
 				DoDownload();
+
+				// OK is set after the transfer: set during it, it closes the dialog, whose Closing
+				// stops the download.
+				DialogResult = DialogResult.OK;
 	 
 				SerialIO.Close();
 				Close();

@@ -52,7 +52,7 @@ class Device:
             return data + bytes([checksum(data), 255])
         if command == START:
             self.outgoing = self.attentions() if p[5:6] == b"1" and self.address == 210 else \
-                [self.cows[c] for c in sorted(self.cows)]
+                [self.download(self.cows[c]) for c in sorted(self.cows)]
             self.last = None
             return None
         if command in (POLL, ATTENTION):  # the PC asks for the next record
@@ -66,6 +66,13 @@ class Device:
             self.outgoing.insert(0, self.last)
             self.last = None
         return None
+
+    def download(self, record):
+        """The feeder sends back what it measures too: visits (byte 8) and visit length (32-34)."""
+        if self.address != 210:
+            return record
+        data = record[:8] + bytes([0]) + record[9:32] + b"000" + record[35:-2]
+        return data + bytes([checksum(data), 255])
 
     def attention(self, slot, error, cow, extra):
         minutes = time.localtime().tm_hour * 60 + time.localtime().tm_min
