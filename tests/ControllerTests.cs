@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using Cowculator;
+using TELLETIA.Cowculator.MK4LINK;
 using System.Windows.Forms;
 using MK3SLINK;
 using Xunit;
@@ -25,21 +26,6 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		return herd;
 	}
 
-	static MainForm StartWith(Cow herd)
-	{
-		string herdFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\TELLETIA Cowculator\\CowData.ccf";
-		Directory.CreateDirectory(Path.GetDirectoryName(herdFile.Replace('\\', '/')));
-		new CowSerializer().SaveCowSerialization(herdFile, herd);
-		MainForm main = new MainForm();
-		main.Show();
-		return main;
-	}
-
-	static Cow HerdOf(MainForm main)
-	{
-		return (Cow)typeof(MainForm).GetField("CowData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
-	}
-
 	static Cow Download()
 	{
 		MeridianInterface link = new MeridianInterface();
@@ -52,20 +38,20 @@ public class ControllerTests : IClassFixture<MeridianBus>
 	{
 		Cow herd = Herd();
 		herd.CreateCow(99).TagCode = "0000000000000099";
-		MainForm main = StartWith(herd);
+		MainForm main = Herds.StartWith(herd);
 		Ui ui = Ui.Run(() => Ui.Menu(main, "Controllers", "Send to In Parlour"), micro => Ui.Click(micro, "MicroUploadButton"));
 		Assert.Empty(ui.Messages);
 		Assert.True(Download().CowExists(99));
 
-		HerdOf(main).Delete(HerdOf(main).GetCowIndex(new Cow.Data(99)));
-		HerdOf(main).Settings.DeleteCowsOnSend = true;
-		HerdOf(main).GetCow(new Cow.Data(12)).Group = 9;
+		Herds.Of(main).Delete(Herds.Of(main).GetCowIndex(new Cow.Data(99)));
+		Herds.Of(main).Settings.DeleteCowsOnSend = true;
+		Herds.Of(main).GetCow(new Cow.Data(12)).Group = 9;
 		Ui.Run(() => Ui.Menu(main, "Controllers", "Send to In Parlour"), micro => Ui.Click(micro, "MicroUploadButton"));
 		Assert.False(Download().CowExists(99));
 
-		HerdOf(main).GetCow(new Cow.Data(12)).Group = 5;
+		Herds.Of(main).GetCow(new Cow.Data(12)).Group = 5;
 		Ui.Run(() => Ui.Menu(main, "Controllers", "Get from In Parlour"), micro => Ui.Click(micro, "MicroUploadButton"));
-		Assert.Equal(9, HerdOf(main).GetCow(new Cow.Data(12)).Group);
+		Assert.Equal(9, Herds.Of(main).GetCow(new Cow.Data(12)).Group);
 		main.Dispose();
 	}
 
@@ -141,17 +127,17 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		Cow herd = Herd();
 		herd.GetCow(new Cow.Data(12)).OOP_Feed.UneatenA = 3f;
 		Ui.Run(() => new OutOfParlour("COM1", OutOfParlour.SerialDirections.Send, herd).UploadData());
-		MainForm main = StartWith(herd);
+		MainForm main = Herds.StartWith(herd);
 		Ui.Run(() => Ui.Menu(main, "Controllers", "Attentions"), attention => Ui.Click(attention, "MicroUploadButton"));
-		Assert.Equal(12, HerdOf(main).AttentionList[1].Cow);
-		Assert.Equal(30, HerdOf(main).AttentionList[1].Extra);
+		Assert.Equal(12, Herds.Of(main).AttentionList[1].Cow);
+		Assert.Equal(30, Herds.Of(main).AttentionList[1].Extra);
 		main.Dispose();
 	}
 
 	[Fact]
 	public void TheMeridianMonitorFindsTheBusAndShowsItsTraffic()
 	{
-		MainForm main = StartWith(Herd());
+		MainForm main = Herds.StartWith(Herd());
 		string traffic = null;
 		Ui ui = Ui.Run(DialogResult.Yes, () => Ui.Menu(main, "Controllers", "Meridian Monitor"), monitor =>
 		{
@@ -187,6 +173,15 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		{
 			Environment.SetEnvironmentVariable("COWCULATOR_SERIAL_DIR", bus);
 		}
+	}
+
+	[Fact]
+	public void AnMK4DownloadWithNothingOnPort23EndsWithTheConnectionError()
+	{
+		ConnectionControl mk4 = new ConnectionControl(Micro.SerialDirections.Get, new Cow());
+		Ui ui = Ui.Run(() => mk4.ShowDialog(), form => Ui.Click(form, "MicroUploadButton"));
+		Assert.StartsWith("Error: Could not connect to the Micro Marque 4.", ui.Messages[ui.Messages.Count - 1]);
+		Assert.Equal(DialogResult.Cancel, mk4.DialogResult);
 	}
 
 	[Fact]

@@ -26,14 +26,7 @@ public class MainFormTests
 		herd.GetCow(new Cow.Data(12)).TagCode = "0000000000000012";
 		herd.CreateCow(7).Name = "Buttercup";
 		herd.GetCow(new Cow.Data(7)).TagCode = "0000000000000007";
-		Directory.CreateDirectory(Path.GetDirectoryName(HerdFile.Replace('\\', '/')));
-		Assert.True(new CowSerializer().SaveCowSerialization(HerdFile, herd));
-		return Start();
-	}
-
-	static Cow Herd(MainForm main)
-	{
-		return (Cow)typeof(MainForm).GetField("CowData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+		return Herds.StartWith(herd);
 	}
 
 	static ListView CowList(Form main)
@@ -94,7 +87,7 @@ public class MainFormTests
 			cowInfo.Close();
 		});
 		Assert.Equal("Buttercup II", CowList(main).Items[1].SubItems[2].Text);
-		Cow.Data.JournalEvent entryMade = (Cow.Data.JournalEvent)Herd(main).GetCow(new Cow.Data(7)).Journal[0];
+		Cow.Data.JournalEvent entryMade = (Cow.Data.JournalEvent)Herds.Of(main).GetCow(new Cow.Data(7)).Journal[0];
 		Assert.Equal("Lame", entryMade.Title);
 		Assert.Equal("Front left foot\r\nSee vet", entryMade.Text);
 		main.Dispose();
@@ -127,7 +120,7 @@ public class MainFormTests
 	public void GroupOperationsSetsAWarningOnAGroup()
 	{
 		MainForm main = StartWithHerd();
-		Herd(main).GetCow(new Cow.Data(7)).Group = 2;
+		Herds.Of(main).GetCow(new Cow.Data(7)).Group = 2;
 		Ui.Run(() => Ui.Menu(main, "Cows", "Group Operations"), groupOp =>
 		{
 			Ui.Find<CheckedListBox>(groupOp, "checkedListBox1").SetItemChecked(2, true);
@@ -135,8 +128,8 @@ public class MainFormTests
 			Ui.Click(groupOp, "button2");
 			groupOp.Close();
 		});
-		Assert.True(Herd(main).GetCow(new Cow.Data(7)).Warnings.Vet);
-		Assert.False(Herd(main).GetCow(new Cow.Data(12)).Warnings.Vet);
+		Assert.True(Herds.Of(main).GetCow(new Cow.Data(7)).Warnings.Vet);
+		Assert.False(Herds.Of(main).GetCow(new Cow.Data(12)).Warnings.Vet);
 		main.Dispose();
 	}
 
@@ -151,8 +144,8 @@ public class MainFormTests
 			Ui.Find<NumericUpDown>(editGroups, "Max0").Value = 12;
 			Ui.Click(editGroups, "OkButton");
 		});
-		Assert.Equal(3f, Herd(main).Settings.GetGroup(2).minFeed);
-		Assert.Equal(12f, Herd(main).Settings.GetGroup(2).maxFeed);
+		Assert.Equal(3f, Herds.Of(main).Settings.GetGroup(2).minFeed);
+		Assert.Equal(12f, Herds.Of(main).Settings.GetGroup(2).maxFeed);
 		main.Dispose();
 	}
 
@@ -196,7 +189,7 @@ public class MainFormTests
 			import.Close();
 		});
 
-		Cow herd = Herd(main);
+		Cow herd = Herds.Of(main);
 		Assert.Equal(1, CowList(main).Items.Count);
 		Assert.Equal("Rosie Red", CowList(main).Items[0].SubItems[2].Text);
 		Assert.Equal(25.3f, herd.GetCow(0).Milk.MilkYield, 3);

@@ -1,0 +1,52 @@
+using System;
+using Cowculator;
+using MK3SLINK;
+using Xunit;
+
+public class MK4Tests : IClassFixture<MK4>
+{
+	static Cow MK4Herd()
+	{
+		Cow herd = new Cow();
+		herd.Settings.ControlVersion = Cow.settings.MicroControlVersion.MK4;
+		return herd;
+	}
+
+	[Fact]
+	public void TheMainWindowSendsTheHerdToTheMK4AndGetsItBackIntoANewHerd()
+	{
+		Cow herd = MK4Herd();
+		Cow.Data daisy = herd.CreateCow(12);
+		daisy.Name = "Daisy";
+		daisy.Group = 3;
+		daisy.TagCode = "0000000000001234";
+		daisy.CalvingDate = "01/03/2024";
+		daisy.IP_Feed.InParlourFeed = 4.5f;
+		daisy.Warnings.Mas = true;
+		daisy.Warnings.Vet = true;
+		Cow.Data buttercup = herd.CreateCow(7);
+		buttercup.Name = "Buttercup";
+		buttercup.Warnings.Slow = true;
+		buttercup.Warnings.Test = true;
+		MainForm main = Herds.StartWith(herd);
+		Ui sent = Ui.Run(() => Ui.Menu(main, "Controllers", "Send to In Parlour"), mk4 => Ui.Click(mk4, "MicroUploadButton"));
+		Assert.Equal(new string[] {"Upload Complete"}, sent.Messages);
+		main.Dispose();
+
+		MainForm other = Herds.StartWith(MK4Herd());
+		Ui got = Ui.Run(() => Ui.Menu(other, "Controllers", "Get from In Parlour"), mk4 => Ui.Click(mk4, "MicroUploadButton"));
+		Assert.Equal(new string[] {"Download Complete"}, got.Messages);
+		Cow back = Herds.Of(other);
+		Assert.Equal(2, back.NumCows());
+		Cow.Data again = back.GetCow(new Cow.Data(12));
+		Assert.Equal("Daisy", again.Name);
+		Assert.Equal(3, again.Group);
+		Assert.Equal("0000000000001234", again.TagCode);
+		Assert.Equal("01/03/2024", again.CalvingDate);
+		Assert.Equal(4.5f, again.IP_Feed.InParlourFeed);
+		Assert.True(again.Warnings.Mas && again.Warnings.Vet && !again.Warnings.Slow);
+		Cow.Data buttercupAgain = back.GetCow(new Cow.Data(7));
+		Assert.True(buttercupAgain.Warnings.Slow && buttercupAgain.Warnings.Test && !buttercupAgain.Warnings.Mas);
+		other.Dispose();
+	}
+}
