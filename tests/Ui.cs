@@ -67,33 +67,39 @@ public class Ui
 	{
 		if (Active != this)
 			return;
-		foreach (Form form in new List<Form>(Open()))
+		List<Form> forms = new List<Form>();
+		foreach (Form form in Open())
+			if (form.Modal && form.Visible && !Seen.Contains(form))
+				forms.Add(form);
+		// Message boxes first: one can be open under a dialog that is still loading.
+		bool answered = false;
+		foreach (Form form in forms)
 		{
-			if (!form.Modal || !form.Visible || Seen.Contains(form))
-				continue;
-			Seen.Add(form);
 			FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 			if (text != null)
 			{
+				Seen.Add(form);
 				Messages.Add((string)text.GetValue(form));
 				form.DialogResult = Answer;
-			}
-			else
-			{
-				StartTimer();
-				try
-				{
-					if (Handlers.Count > 0)
-						Handlers.Dequeue()(form);
-				}
-				catch (Exception x)
-				{
-					Failure = Failure ?? x;
-				}
-				if (form.DialogResult == DialogResult.None)
-					form.Close();
+				answered = true;
 			}
 		}
+		if (answered || forms.Count == 0)
+			return;
+		Form dialog = forms[0];
+		Seen.Add(dialog);
+		StartTimer();
+		try
+		{
+			if (Handlers.Count > 0)
+				Handlers.Dequeue()(dialog);
+		}
+		catch (Exception x)
+		{
+			Failure = Failure ?? x;
+		}
+		if (dialog.DialogResult == DialogResult.None)
+			dialog.Close();
 	}
 
 	private static IEnumerable<Form> Open()
@@ -120,7 +126,7 @@ public class Ui
 		foreach (string text in path)
 		{
 			foreach (MenuItem candidate in items)
-				if (candidate.Text.Replace("&", "").StartsWith(text))
+				if (candidate.Text.Replace("&", "").TrimEnd('.') == text)
 					item = candidate;
 			items = item.MenuItems;
 		}

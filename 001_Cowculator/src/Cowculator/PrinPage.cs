@@ -23,6 +23,7 @@ namespace Cowculator
 		int CurrentPageNo = 1;
 		int TotalCowsPrinted = 0;
 		bool PrintStats = false;
+		bool ShowingNotice = false;
 		#endregion
 		#region Eventhandlers
 		public PrinPage(Cow CowInfo, PrintPreviewControl pc, Image img)
@@ -52,6 +53,16 @@ namespace Cowculator
 		{
 			try
 			{
+				// The notice comes before the counters are reset: the preview repaints while it is
+				// open and starts the document again, and that nested start, which shows no notice,
+				// must not leave its counters to this one.
+				if(!Reg.CheckReg() && !ShowingNotice)
+				{
+					ShowingNotice = true;
+					MessageBox.Show("TELLETIA Cowculator is Unregistered\n\rThe Print Function will not print correctly until you regester", "TELLETIA Cowculator", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					ShowingNotice = false;
+				}
+
 				// Starts at -1 because every page loop pre-increments before reading. The first
 				// cow read is therefore row 0, and the cursor always holds the last row drawn or
 				// the count once exhausted.
@@ -63,9 +74,7 @@ namespace Cowculator
 				// incase the printpreviewcontrol is still open and has pages open, make sure to clear those out
 				if (printPreviewControl1 != null)
 					printPreviewControl1.Rows = 1;
-
-				if(!Reg.CheckReg())
-					MessageBox.Show("TELLETIA Cowculator is Unregistered\n\rThe Print Function will not print correctly until you regester", "TELLETIA Cowculator", MessageBoxButtons.OK, MessageBoxIcon.Error);} 
+			}
 			catch(Exception e) 
 			{
 				MessageBox.Show("There was an error while trying to begin printing.\r\nThe Exception is as follows: "+ e.ToString()+"\r\n\r\nStack Trace: "+e.StackTrace);

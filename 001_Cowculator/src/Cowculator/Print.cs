@@ -447,6 +447,8 @@ namespace Cowculator
 
 		private void PrintButton_Click(object sender, System.EventArgs e)
 		{
+			// Under Mono the preview control leaves its own controller on the documents it
+			// renders, so each listing gets the printer's controller back just before it prints.
 			PrintDialog dlgPrint = new PrintDialog();
 			
 			if (this.PreviewView == Views.InParlour) //IP 
@@ -457,6 +459,7 @@ namespace Cowculator
 					// The document prints with the printer and options picked in the dialog; if
 					// the dialog is cancelled, nothing is printed.
 					PrintIP.PrinterSettings = dlgPrint.PrinterSettings;
+					PrintIP.PrintController = new System.Drawing.Printing.StandardPrintController();
 					PrintIP.Print();
 				}
 			}
@@ -466,6 +469,7 @@ namespace Cowculator
 				if (dlgPrint.ShowDialog() == DialogResult.OK)
 				{
 					PrintOOP.PrinterSettings = dlgPrint.PrinterSettings;
+					PrintOOP.PrintController = new System.Drawing.Printing.StandardPrintController();
 					PrintOOP.Print();
 				}
 			}
@@ -475,6 +479,7 @@ namespace Cowculator
 				if (dlgPrint.ShowDialog() == DialogResult.OK)
 				{
 					PrintEID.PrinterSettings = dlgPrint.PrinterSettings;
+					PrintEID.PrintController = new System.Drawing.Printing.StandardPrintController();
 					PrintEID.Print();
 				}
 			}
@@ -484,6 +489,7 @@ namespace Cowculator
 				if (dlgPrint.ShowDialog() == DialogResult.OK)
 				{
 					PrintAtt.PrinterSettings = dlgPrint.PrinterSettings;
+					PrintAtt.PrintController = new System.Drawing.Printing.StandardPrintController();
 					PrintAtt.Print();
 				}
 			}
