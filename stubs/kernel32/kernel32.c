@@ -172,10 +172,3 @@ int PurgeComm(intptr_t h, uint32_t flags)
 		: (flags & PURGE_TXCLEAR) ? TCOFLUSH : TCIFLUSH;
 	return tcflush(h, which) == 0 ? 1 : fail();
 }
-
-int FlushFileBuffers(intptr_t h)
-{
-	if (!valid(h))
-		return 0;
-	return tcdrain(h) == 0 ? 1 : fail();
-}
