@@ -9,15 +9,6 @@ using Xunit;
 
 public class MainFormTests
 {
-	static readonly string HerdFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\TELLETIA Cowculator\\CowData.ccf";
-
-	static MainForm Start()
-	{
-		MainForm main = new MainForm();
-		main.Show();
-		return main;
-	}
-
 	// Starts the main window on a herd file holding cows 12 (Daisy) and 7 (Buttercup), group 0.
 	static MainForm StartWithHerd()
 	{
@@ -45,8 +36,8 @@ public class MainFormTests
 	[Fact]
 	public void NewCowsAreSavedAndListedAtTheNextStart()
 	{
-		File.Delete(HerdFile);
-		MainForm main = Start();
+		File.Delete(Herds.HerdFile);
+		MainForm main = Herds.Start();
 		Assert.Equal(0, CowList(main).Items.Count);
 
 		Ui ui = Ui.Run(() => Ui.Menu(main, "Cows", "New Cows"), newCows =>
@@ -61,7 +52,7 @@ public class MainFormTests
 		Ui.Menu(main, "File", "Save");
 		main.Dispose();
 
-		MainForm again = Start();
+		MainForm again = Herds.Start();
 		Assert.Equal(2, CowList(again).Items.Count);
 		Assert.Equal("Daisy", CowList(again).Items[0].SubItems[2].Text);
 		Assert.Equal("0012", CowList(again).Items[0].Text);

@@ -54,15 +54,20 @@ public class MK4 : StandIn
 /// <summary>The main window, started on a herd file holding the given herd.</summary>
 public static class Herds
 {
-	static readonly string HerdFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\TELLETIA Cowculator\\CowData.ccf";
+	public static readonly string HerdFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\TELLETIA Cowculator\\CowData.ccf";
+
+	public static MainForm Start()
+	{
+		MainForm main = new MainForm();
+		main.Show();
+		return main;
+	}
 
 	public static MainForm StartWith(Cow herd)
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(HerdFile.Replace('\\', '/')));
 		new CowSerializer().SaveCowSerialization(HerdFile, herd);
-		MainForm main = new MainForm();
-		main.Show();
-		return main;
+		return Start();
 	}
 
 	public static Cow Of(MainForm main)
