@@ -108,6 +108,48 @@ public class MainFormTests
 	}
 
 	[Fact]
+	public void NewCowsKeepsTheOopFeedsApartFromTheirTotals()
+	{
+		MainForm main = StartWithHerd();
+		Ui.Run(() => Ui.Menu(main, "Cows", "New Cows"), newCows =>
+		{
+			Ui.Find<NumericUpDown>(newCows, "OOPFA").Value = 2.5m;
+			Ui.Find<NumericUpDown>(newCows, "TotOOPFB").Value = 40;
+			AddCow(newCows, "30", "Rosie");
+			Ui.Click(newCows, "button1");
+		});
+		Cow.Data added = Herds.Of(main).GetCow(new Cow.Data(30));
+		Assert.Equal(2.5f, added.OOP_Feed.FeedA);
+		Assert.Equal(0f, added.OOP_Feed.FeedB);
+		Assert.Equal(40f, added.OOP_Feed.TotalB);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void CowOperationsYieldSearchIncludesDryCowsOnlyWhenTicked()
+	{
+		MainForm main = StartWithHerd();
+		Herds.Of(main).GetCow(new Cow.Data(12)).Milk.MilkYield = 20;
+		Herds.Of(main).GetCow(new Cow.Data(7)).Milk.MilkYield = 25;
+		Herds.Of(main).GetCow(new Cow.Data(7)).Warnings.Dry = true;
+		Ui.Run(() => Ui.Menu(main, "Cows", "Cow Operations"), cowOp =>
+		{
+			ListView found = Ui.Find<ListView>(cowOp, "listView2");
+			Ui.Find<RadioButton>(cowOp, "GoSearch_AboveMY").Checked = true;
+			Ui.Find<TextBox>(cowOp, "textBox1").Text = "10";
+			Ui.Find<CheckBox>(cowOp, "checkBox_IncDryCows").Checked = true;
+			Ui.Click(cowOp, "GoSearchButton");
+			Assert.Equal(2, found.Items.Count);
+			Ui.Find<CheckBox>(cowOp, "checkBox_IncDryCows").Checked = false;
+			Ui.Click(cowOp, "GoSearchButton");
+			Assert.Equal("0012", found.Items[0].Text);
+			Assert.Equal(1, found.Items.Count);
+			cowOp.Close();
+		});
+		main.Dispose();
+	}
+
+	[Fact]
 	public void GroupOperationsSetsAWarningOnAGroup()
 	{
 		MainForm main = StartWithHerd();
@@ -122,6 +164,27 @@ public class MainFormTests
 		Assert.True(Herds.Of(main).GetCow(new Cow.Data(7)).Warnings.Vet);
 		Assert.False(Herds.Of(main).GetCow(new Cow.Data(12)).Warnings.Vet);
 		main.Dispose();
+	}
+
+	[Fact]
+	public void GroupOperationsOnAllCowsChangesTheFeedOfEachCowOfTheHerd()
+	{
+		Cow herd = new Cow();
+		herd.CreateCow(12);
+		herd.CreateCow(7);
+		herd.CreateCow(30).Group = 1;
+		Ui.Run(() => new GroupOp(herd.FilterCows(Cow.SearchCol.Group, 1)).ShowDialog(), groupOp =>
+		{
+			Ui.Find<CheckedListBox>(groupOp, "checkedListBox1").SetItemChecked(16, true);
+			Ui.Find<CheckBox>(groupOp, "checkMod_Feed").Checked = true;
+			Ui.Find<RadioButton>(groupOp, "radioSetTo").Checked = true;
+			Ui.Find<NumericUpDown>(groupOp, "FeedValue").Value = 6;
+			Ui.Click(groupOp, "button2");
+			groupOp.Close();
+		});
+		float feed = 6f / herd.Settings.FeedPerUnit / herd.Settings.MilkingsPerDAY;
+		foreach (int cow in new int[] {12, 7, 30})
+			Assert.Equal(feed, herd.GetCow(new Cow.Data(cow)).IP_Feed.InParlourFeed);
 	}
 
 	[Fact]

@@ -396,7 +396,7 @@ namespace Cowculator
 				Filter = CowData.FilterCows(Cow.SearchCol.AboveMilkYield, float.Parse(this.textBox1.Text));
 				for (int loop = 0; loop < Filter.NumCows(); loop++)
 				{
-					if (this.checkBox_IncDryCows.Checked == false || ((this.checkBox_IncDryCows.Checked == true) && (Filter.GetCow(loop).Warnings.Dry == false)))
+					if (this.checkBox_IncDryCows.Checked == true || ((this.checkBox_IncDryCows.Checked == false) && (Filter.GetCow(loop).Warnings.Dry == false)))
 						this.listView2.Items.Add(Filter.GetCow(loop).Cow.ToString("0000"));
 				}
 				if (listView2.Items.Count <= 0)
@@ -411,7 +411,7 @@ namespace Cowculator
 				Filter = CowData.FilterCows(Cow.SearchCol.BelowMilkYield, float.Parse(this.textBox1.Text));
 				for (int loop = 0; loop < Filter.NumCows(); loop++)
 				{
-					if (this.checkBox_IncDryCows.Checked == false || ((this.checkBox_IncDryCows.Checked == true) && (Filter.GetCow(loop).Warnings.Dry == false)))
+					if (this.checkBox_IncDryCows.Checked == true || ((this.checkBox_IncDryCows.Checked == false) && (Filter.GetCow(loop).Warnings.Dry == false)))
 						this.listView2.Items.Add(Filter.GetCow(loop).Cow.ToString("0000"));
 				}
 				if (listView2.Items.Count <= 0)

@@ -14,6 +14,7 @@ namespace Cowculator
 		private System.Windows.Forms.CheckedListBox checkedListBox1;
 		private System.Windows.Forms.Label label1;
 		private Cow CowData = new Cow();
+		private Cow cc;
 		private System.Windows.Forms.GroupBox groupBox1;
 		private System.Windows.Forms.RadioButton radioIncrease;
 		private System.Windows.Forms.RadioButton radioDecrease;
@@ -716,13 +717,13 @@ namespace Cowculator
 			Percent		= 0x00000010
 		}
 		/// <summary>
-		/// i indexes CowData. Value is parsed as a float, and cmd picks the direction plus, for
-		/// in-parlour feed only, Normal or Percent.
+		/// i indexes cc, the list button2_Click walks. Value is parsed as a float, and cmd picks
+		/// the direction plus, for in-parlour feed only, Normal or Percent.
 		/// </summary>
 		private void SetValue(int i, string Value, AddSubSet cmd)
 		{
 			Cow.Data d;
-			d = CowData.GetCow(i);
+			d = cc.GetCow(i);
 			float f;
 			if (comboBox1.SelectedIndex==0)	// in parlour feed
 			{
@@ -878,12 +879,12 @@ namespace Cowculator
 			}
 			// This stores the feed change on its own. button2_Click then reads the cow again and
 			// stores it a second time with the warnings.
-			CowData.SetCow(d,"Cow modified as part of a group");
+			cc.SetCow(d,"Cow modified as part of a group");
 		}
 		private void button2_Click(object sender, System.EventArgs e)
 		{
 			Cow.Data d = new Cow.Data();
-			Cow cc = CowData;
+			cc = CowData;
 			int i;
 			// Checking "All Cows" makes the loop walk CowData.Parent instead of CowData, while
 			// "Filtered Cows" keeps CowData.

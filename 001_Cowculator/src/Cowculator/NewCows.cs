@@ -843,10 +843,8 @@ public class NewCows : System.Windows.Forms.Form {
 			RawData.Warnings.DueAi = int.Parse(DueAI.Value.ToString());
 			
 			RawData.OOP_Feed.Adjust = float.Parse(OOPAdjust.Value.ToString());
-			// These totals overwrite the FeedA and FeedB values assigned from OOPFA and OOPFB
-			// above, so the later assignment is the one saved.
-			RawData.OOP_Feed.FeedA = float.Parse(TotOOPFA.Value.ToString());
-			RawData.OOP_Feed.FeedB = float.Parse(TotOOPFB.Value.ToString());
+			RawData.OOP_Feed.TotalA = float.Parse(TotOOPFA.Value.ToString());
+			RawData.OOP_Feed.TotalB = float.Parse(TotOOPFB.Value.ToString());
 			RawData.Date = DateTime.Now.ToShortDateString();
 			CowData.SetCow(RawData,"Cow created on " + DateTime.Now.ToShortDateString());
 
