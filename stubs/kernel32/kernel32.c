@@ -130,22 +130,17 @@ int ReadFile(intptr_t h, uint8_t *buffer, uint32_t n, uint32_t *done, void *over
 		return 0;
 	COMMTIMEOUTS t = timeouts[h];
 	uint32_t total = t.ReadTotalTimeoutMultiplier * n + t.ReadTotalTimeoutConstant;
-	if (t.ReadIntervalTimeout == MAXDWORD) {
-		if (!wait_readable(h, total > INT_MAX ? -1 : (int)total))
-			return 1;
-		ssize_t got = read(h, buffer, n);
-		if (got < 0)
-			return fail();
-		*done = got;
-		return 1;
-	}
+	int any = t.ReadIntervalTimeout == MAXDWORD;
+	int ms = total > INT_MAX || (total == 0 && !any) ? -1 : (int)total;
 	while (*done < n) {
-		if (!wait_readable(h, total == 0 ? -1 : (int)total))
+		if (!wait_readable(h, ms))
 			return 1;
 		ssize_t got = read(h, buffer + *done, n - *done);
 		if (got < 0)
 			return fail();
 		*done += got;
+		if (any)
+			break;
 	}
 	return 1;
 }

@@ -15,6 +15,11 @@ def checksum(data):
     return sum(data) & 0x7F
 
 
+def sealed(data):
+    """data with its checksum and the 255 that ends a packet."""
+    return data + bytes([checksum(data), 255])
+
+
 class Device:
     def __init__(self, address, record_size):
         self.address, self.record_size = address, record_size
@@ -29,7 +34,7 @@ class Device:
     def record(self, cow, fields=b""):
         data = bytes([self.address, RECORD]) + b"%04d" % cow + fields
         data = data.ljust(self.record_size - 2, b"\0")
-        return data + bytes([checksum(data), 255])
+        return sealed(data)
 
     def answer(self, p):
         """What the device sends back for a packet p from the PC, or None."""
@@ -49,7 +54,7 @@ class Device:
             return self.packet(ACK)
         if command == LEAD_FEED and p[2] == POLL:
             data = bytes([self.address, LEAD_FEED]) + self.lead_feed
-            return data + bytes([checksum(data), 255])
+            return sealed(data)
         if command == START:
             self.outgoing = self.attentions() if p[5:6] == b"1" and self.address == 210 else \
                 [self.download(self.cows[c]) for c in sorted(self.cows)]
@@ -72,12 +77,12 @@ class Device:
         if self.address != 210:
             return record
         data = record[:8] + bytes([0]) + record[9:32] + b"000" + record[35:-2]
-        return data + bytes([checksum(data), 255])
+        return sealed(data)
 
     def attention(self, slot, error, cow, extra):
         minutes = time.localtime().tm_hour * 60 + time.localtime().tm_min
         data = bytes([self.address, ATTENTION]) + b"%03d%03d%04d%04d%03d" % (slot, error, cow, minutes, extra)
-        return data + bytes([checksum(data), 255])
+        return sealed(data)
 
     def attentions(self):
         """Error 1 / 5: feed left in bin A / B, in tenths (record bytes 15-17 and 18-20)."""
