@@ -59,15 +59,81 @@ public class MainFormTests
 		again.Dispose();
 	}
 
-	[Fact]
-	public void CowInformationEditsTheCowAndAddsAJournalEntry()
+	// Cow 7 of StartWithHerd's herd with feeds, out-of-parlour feeds, warnings, recordings and a journal entry.
+	static MainForm StartWithAFedCow()
 	{
-		MainForm main = StartWithHerd();
+		Cow herd = new Cow();
+		herd.CreateCow(12).Name = "Daisy";
+		Cow.Data cow = herd.CreateCow(7);
+		cow.Name = "Buttercup";
+		cow.CalvingDate = DateTime.Today.AddDays(-30).ToShortDateString();
+		cow.IP_Feed.InParlourFeed = 4;
+		cow.OOP_Feed.FeedA = 2.5f;
+		cow.OOP_Feed.FeedB = 1.25f;
+		cow.Warnings.Dry = true;
+		cow.Warnings.Slow = true;
+		cow.Milk.MilkRecording0 = 20;
+		cow.Milk.MilkRecording1 = 21;
+		cow.Milk.MilkRecording2 = 22;
+		cow.Milk.MilkRecording3 = 23;
+		cow.Journal.Add(new Cow.Data.JournalEvent("Calved", "Heifer calf", 1));
+		return Herds.StartWith(herd);
+	}
+
+	static Cow.Data SavedCow7()
+	{
+		CowSerializer saved = new CowSerializer();
+		Assert.True(saved.LoadCowSerialization(Herds.HerdFile));
+		return saved.GetCows().GetCow(new Cow.Data(7));
+	}
+
+	[Fact]
+	public void CowInformationShowsACowAndKeepsItWhenClosedWithoutEdits()
+	{
+		MainForm main = StartWithAFedCow();
 		CowList(main).Items[1].Selected = true;
-		Ui.Run(() => Ui.Menu(main, "Cows", "Cow Information"), cowInfo =>
+		Ui ui = Ui.Run(() => Ui.Menu(main, "Cows", "Cow Information"), cowInfo =>
+		{
+			Assert.Equal(4m, Ui.Find<NumericUpDown>(cowInfo, "LactIPF").Value);
+			Assert.Equal(1.25m, Ui.Find<NumericUpDown>(cowInfo, "LactOOPFB").Value);
+			Assert.True(Ui.Find<CheckBox>(cowInfo, "checkBox_DRY").Checked);
+			Assert.Equal("23.0", Ui.Find<ListView>(cowInfo, "CurrentRecordingsListView").Items[0].SubItems[1].Text);
+			Assert.Equal(2, Ui.Find<TreeView>(cowInfo, "treeView1").Nodes.Count);
+			cowInfo.Close();
+		});
+		Assert.Empty(ui.Messages);
+		main.Close();
+		Cow.Data cow = SavedCow7();
+		Assert.Equal(4f, cow.IP_Feed.InParlourFeed);
+		Assert.Equal(2.5f, cow.OOP_Feed.FeedA);
+		Assert.Equal(1.25f, cow.OOP_Feed.FeedB);
+		Assert.True(cow.Warnings.Dry && cow.Warnings.Slow);
+		Assert.False(cow.Warnings.Vet);
+		Assert.Equal(23f, cow.Milk.MilkRecording3);
+	}
+
+	[Fact]
+	public void CowInformationKeepsEditsAndEditsAndAddsJournalEntries()
+	{
+		MainForm main = StartWithAFedCow();
+		CowList(main).Items[1].Selected = true;
+		Ui ui = Ui.Run(() => Ui.Menu(main, "Cows", "Cow Information"), cowInfo =>
 		{
 			Ui.Find<TextBox>(cowInfo, "CowName").Text = "Buttercup II";
+			Ui.Find<CheckBox>(cowInfo, "checkBox_VET").Checked = true;
+			Ui.Find<NumericUpDown>(cowInfo, "LactIPF").Value = 6;
 			TreeView journal = Ui.Find<TreeView>(cowInfo, "treeView1");
+			journal.SelectedNode = journal.Nodes[1];
+			// On the journal's tab the Edit picture lies inside the window, where the user clicks it.
+			Ui.Find<TabControl>(cowInfo, "tabControl1").SelectedTab = Ui.Find<TabPage>(cowInfo, "tabPage8");
+			PictureBox edit = Ui.Find<PictureBox>(cowInfo, "pictureBox2");
+			Assert.True(cowInfo.RectangleToScreen(cowInfo.ClientRectangle).Contains(edit.RectangleToScreen(edit.ClientRectangle)));
+			Ui.Run(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(edit, new object[] {EventArgs.Empty}), entry =>
+			{
+				Assert.Equal("Calved", Ui.Find<TextBox>(entry, "EntryTitle").Text);
+				Ui.Find<TextBox>(entry, "EntryText").Text = "Bull calf";
+				Ui.Click(entry, "OKButton");
+			});
 			journal.SelectedNode = journal.Nodes[0];
 			Ui.Run(() => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(journal, new object[] {EventArgs.Empty}), entry =>
 			{
@@ -77,10 +143,15 @@ public class MainFormTests
 			});
 			cowInfo.Close();
 		});
+		Assert.Empty(ui.Messages);
 		Assert.Equal("Buttercup II", CowList(main).Items[1].SubItems[2].Text);
-		Cow.Data.JournalEvent entryMade = (Cow.Data.JournalEvent)Herds.Of(main).GetCow(new Cow.Data(7)).Journal[0];
-		Assert.Equal("Lame", entryMade.Title);
-		Assert.Equal("Front left foot\r\nSee vet", entryMade.Text);
+		Cow.Data cow = Herds.Of(main).GetCow(new Cow.Data(7));
+		Assert.True(cow.Warnings.Vet && cow.Warnings.Dry);
+		Assert.Equal(6f, cow.IP_Feed.InParlourFeed);
+		Assert.Equal("Bull calf", ((Cow.Data.JournalEvent)cow.Journal[0]).Text);
+		Assert.Equal("Calved", ((Cow.Data.JournalEvent)cow.Journal[0]).Title);
+		Assert.Equal("Lame", ((Cow.Data.JournalEvent)cow.Journal[1]).Title);
+		Assert.Equal("Front left foot\r\nSee vet", ((Cow.Data.JournalEvent)cow.Journal[1]).Text);
 		main.Dispose();
 	}
 

@@ -134,6 +134,7 @@ namespace Cowculator
 			// 
 			// CowInfo
 			// 
+			this.AutoScale = false;
 			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.ClientSize = new System.Drawing.Size(578, 439);
 			this.Controls.Add(this.cowInfoDataView1);

@@ -1468,7 +1468,7 @@ namespace Cowculator
 		{
 			// Invalidate followed by Update repaints the pie immediately, so it follows each value
 			// change.
-			panel1.Invalidate(panel1.Region);
+			panel1.Invalidate();
 			panel1.Update();
 			decimal tot = new decimal(0);
 			tot += LactIPF.Value;
@@ -1847,13 +1847,13 @@ namespace Cowculator
 				CowMilkYield = CowInfo.Milk.MilkYield;
 
 				// Update and Redraw Controls
-				panel1.Invalidate(panel1.Region);
+				panel1.Invalidate();
 				panel1.Update();
-				panel2.Invalidate(panel2.Region);
+				panel2.Invalidate();
 				panel2.Update();
-				panel3.Invalidate(panel3.Region);
+				panel3.Invalidate();
 				panel3.Update();
-				panel5.Invalidate(panel5.Region);
+				panel5.Invalidate();
 				panel5.Update();
 			}
 			catch (Exception Ex)
@@ -1887,13 +1887,13 @@ namespace Cowculator
 
 		private void vScrollBar1_ValueChanged(object sender, System.EventArgs e)
 		{
-			panel3.Invalidate(panel3.Region);
+			panel3.Invalidate();
 			panel3.Update();
 		}
 
 		private void hScrollBar1_ValueChanged(object sender, System.EventArgs e)
 		{
-			panel3.Invalidate(panel3.Region);
+			panel3.Invalidate();
 			panel3.Update();
 		}
 
@@ -1908,9 +1908,9 @@ namespace Cowculator
 				JournalText = ((MK3SLINK.Cow.Data.JournalEvent)(CowInfo.Journal[e.Node.Index - 1])).Text;
 				JournalTitle = ((MK3SLINK.Cow.Data.JournalEvent)(CowInfo.Journal[e.Node.Index - 1])).Date + " : " +
 					((MK3SLINK.Cow.Data.JournalEvent)(CowInfo.Journal[e.Node.Index - 1])).Title;
-				panel3.Invalidate(panel3.Region);
+				panel3.Invalidate();
 				panel3.Update();
-				panel5.Invalidate(panel5.Region);
+				panel5.Invalidate();
 				panel5.Update();
 			}
 		}
@@ -1970,7 +1970,7 @@ namespace Cowculator
 					}
 					CowData.SetCow(CowInfo, "Cow Data Edited on " + DateTime.Now.ToShortDateString());
 					LoadArchiveMyInfo(CowInfo);
-					panel2.Invalidate(panel2.Region);
+					panel2.Invalidate();
 					panel2.Update();
 					// This restores the selection lost when LoadArchiveMyInfo rebuilt the rows.
 					listView1.Items[ItemSelectedChange].Selected = true;
@@ -2047,7 +2047,7 @@ namespace Cowculator
 
 		private void radioButton_CheckedChanged(object sender, System.EventArgs e)
 		{
-			panel1.Invalidate(panel1.Region);
+			panel1.Invalidate();
 			panel1.Update();
 		}
 
@@ -2201,7 +2201,7 @@ namespace Cowculator
 		private void tabControl2_TabIndexChanged(object sender, System.EventArgs e)
 		{
 			// The graph redraws so it shows any recordings edited on the other tabs.
-			panel2.Invalidate(panel2.Region);
+			panel2.Invalidate();
 			panel2.Update();
 		}
 
@@ -2240,9 +2240,9 @@ namespace Cowculator
 					}
 					JournalText = "";
 					JournalTitle = "";
-					panel3.Invalidate(panel3.Region);
+					panel3.Invalidate();
 					panel3.Update();
-					panel5.Invalidate(panel5.Region);
+					panel5.Invalidate();
 					panel5.Update();
 				}
 			}
