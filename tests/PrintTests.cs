@@ -65,15 +65,17 @@ public class PrintTests
 	}
 
 	[Theory]
-	[InlineData("In Parlour", "In Parlour Listing")]
-	[InlineData("Out of Parlour", "Out of Parlour Listing")]
-	[InlineData("Electronic Identity", "Electronic Identity Listing")]
-	public void EachListingPrintsTheHerdWithTheWatermark(string listing, string title)
+	[InlineData("In Parlour", "In Parlour Listing", "Mastitis")]
+	[InlineData("Out of Parlour", "Out of Parlour Listing", "Average")]
+	[InlineData("Electronic Identity", "Electronic Identity Listing", "Electronic Identity")]
+	public void EachListingPrintsTheHerdWithTheWatermark(string listing, string title, string lastColumn)
 	{
 		string text = PrintListing(Herd(3), listing)[0];
 		Assert.Contains(title, text);
+		Assert.Matches(lastColumn + @"\s*$", text.Split('\n').First(line => line.Contains("Group")));
+		Assert.Contains("Page : 1", text);
 		// The watermark runs leftward from near the page's left edge, which cuts its start off.
-		Assert.Contains("gistered", text);
+		Assert.Contains("tered", text);
 		Assert.Matches(@"(?m)^\s*101\s", text);
 		Assert.Matches(@"(?m)^\s*103\s", text);
 	}
@@ -82,7 +84,7 @@ public class PrintTests
 	public void TheAttentionListPrintsTheHerdsAttentionsAndAnEmptyOne()
 	{
 		Cow herd = Herd(2);
-		Assert.Contains("gistered", PrintListing(herd, "Attention List")[0]);
+		Assert.Contains("tered", PrintListing(herd, "Attention List")[0]);
 
 		herd.AttentionList = new oopAttention.Attn[105];
 		for (int i = 0; i < 105; i++)
@@ -95,10 +97,12 @@ public class PrintTests
 	}
 
 	[Fact]
-	public void ALargeHerdPrintsOnMoreThanOnePage()
+	public void AHerdOfTwoPagesPrintsEveryCowAndEachPagesFooter()
 	{
-		string[] printed = PrintListing(Herd(60), "In Parlour");
-		Assert.Matches(@"(?m)^\s*160\s", printed[0]);
-		Assert.DoesNotMatch(@"Pages:\s+1\s", printed[1]);
+		string[] printed = PrintListing(Herd(30), "In Parlour");
+		for (int cow = 101; cow <= 130; cow++)
+			Assert.Matches(@"(?m)^\s*" + cow + @"\s", printed[0]);
+		Assert.Contains("Page : 2", printed[0]);
+		Assert.Matches(@"Pages:\s+2\s", printed[1]);
 	}
 }

@@ -24,6 +24,7 @@ namespace Cowculator
 		int TotalCowsPrinted = 0;
 		bool PrintStats = false;
 		bool ShowingNotice = false;
+		float FontScale = 1;
 		#endregion
 		#region Eventhandlers
 		public PrinPage(Cow CowInfo, PrintPreviewControl pc, Image img)
@@ -82,20 +83,38 @@ namespace Cowculator
 		}
 
 
+		/// <summary>
+		/// On Mono's printer Graphics text is placed as if each unit were a point while lines use
+		/// the page unit (1/100 inch), so text past 595 x 841 units falls off an A4 page. There
+		/// the page is drawn in points scaled to hundredths of an inch, and the fonts are sized up
+		/// by as much as that scale shrinks them. The preview and .NET keep the page unit.
+		/// </summary>
+		private void ScaleForPrinter(object sender, PrintPageEventArgs ev)
+		{
+			FontScale = 1;
+			if (Type.GetType("Mono.Runtime") == null || ((PrintDocument)sender).PrintController.IsPreview)
+				return;
+			FontScale = 0.72f;
+			ev.Graphics.PageUnit = GraphicsUnit.Point;
+			// Set anew on each page, as Mono hands every page the same Graphics.
+			ev.Graphics.Transform = new System.Drawing.Drawing2D.Matrix(FontScale, 0, 0, FontScale, 0, 0);
+		}
+
 		public void PrintEID_PrintPage(object sender, PrintPageEventArgs ev)
 		{
 			try
 			{		
-				Font printFont = new Font(FontFamily.GenericSansSerif, 14);
+				ScaleForPrinter(sender, ev);
+				Font printFont = new Font(FontFamily.GenericSansSerif, 14 / FontScale);
 				SolidBrush printBrush = new SolidBrush(Color.Black);
 				Pen printPen = new Pen(printBrush, 2);
 
 				ev.Graphics.DrawString("TELLETIA Cowculator - Electronic Identity Listing" , printFont, printBrush, 45, 10);
-				printFont = new Font(FontFamily.GenericSansSerif, 10);
+				printFont = new Font(FontFamily.GenericSansSerif, 10 / FontScale);
 				ev.Graphics.DrawString("Example Dairy Equipment Ltd. 1 Sample Lane, Sampleton, EX1 1AA" , printFont, printBrush, 45, 30);
 				ev.Graphics.DrawImage(newImage, 10, 10);
 				ev.Graphics.DrawLine(printPen, 10, 70, 820, 70);
-				printFont = new Font(FontFamily.GenericSansSerif, 8);
+				printFont = new Font(FontFamily.GenericSansSerif, 8 / FontScale);
 				ev.Graphics.DrawString(DateTime.Now.ToShortTimeString()+" - "+DateTime.Now.ToLongDateString() , printFont, printBrush, 10, 50);
 
 				ev.Graphics.DrawString("Cow No" , printFont, printBrush, 15, 115);
@@ -109,7 +128,7 @@ namespace Cowculator
 				// if the soft is unregistered print a notice on the page
 				if(!Reg.CheckReg())
 				{
-					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18, FontStyle.Italic|FontStyle.Bold);
+					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18 / FontScale, FontStyle.Italic|FontStyle.Bold);
 					System.Drawing.SolidBrush StringBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Gray);
 					StringFormat Format = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 					// Watermark drawn on every page with a right-to-left format, so the text runs
@@ -175,7 +194,7 @@ namespace Cowculator
 				int totalAi 		= 0;
 				int ai 		= 0; int due = 0; int vet 	= 0;int mas 	= 0; int dry 	= 0;int test 	= 0;int bull 	= 0;int slow 	= 0;int Yield = 0;
 						
-				System.Drawing.Font		printFont 		= new System.Drawing.Font(FontFamily.GenericSansSerif, 8);
+				System.Drawing.Font		printFont 		= new System.Drawing.Font(FontFamily.GenericSansSerif, 8 / FontScale);
 				System.Drawing.SolidBrush	printBrush	= new System.Drawing.SolidBrush(System.Drawing.Color.Black);
 				System.Drawing.Pen			printPen		= new System.Drawing.Pen(printBrush, 2);
 
@@ -238,7 +257,7 @@ namespace Cowculator
 				// no such cows the float division gives NaN rather than throwing.
 				milkAverage /= (float)(index);
 
-				ev.Graphics.DrawString("Statistics" , new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold), printBrush, 10 , offset+ i*20);
+				ev.Graphics.DrawString("Statistics" , new Font(FontFamily.GenericSansSerif, 10 / FontScale, FontStyle.Bold), printBrush, 10 , offset+ i*20);
 
 				// TotalCowsPrinted is only advanced by the In Parlour listing, so this total is
 				// the number of cows listed by that report in this print run.
@@ -266,17 +285,18 @@ namespace Cowculator
 		{
 			try
 			{		
+				ScaleForPrinter(sender, ev);
 				float TempData; 
 				int row = 0;
-				Font printFont = new Font(FontFamily.GenericSansSerif, 14);
+				Font printFont = new Font(FontFamily.GenericSansSerif, 14 / FontScale);
 				SolidBrush printBrush = new SolidBrush(Color.Black);
 				Pen printPen = new Pen(printBrush, 2);
 
 
 				ev.Graphics.DrawString("TELLETIA Cowculator - In Parlour Listing" , printFont, printBrush, 45, 10);
-				printFont = new Font(FontFamily.GenericSansSerif, 10);
+				printFont = new Font(FontFamily.GenericSansSerif, 10 / FontScale);
 				ev.Graphics.DrawString("Example Dairy Equipment Ltd. 1 Sample Lane, Sampleton, EX1 1AA" , printFont, printBrush, 45, 30);	
-				printFont = new Font(FontFamily.GenericSansSerif, 8);
+				printFont = new Font(FontFamily.GenericSansSerif, 8 / FontScale);
 
 				ev.Graphics.DrawString(DateTime.Now.ToShortTimeString()+" - "+DateTime.Now.ToLongDateString() , printFont, printBrush, 10, 50);
 				ev.Graphics.DrawImage(newImage, 10, 10);
@@ -284,7 +304,7 @@ namespace Cowculator
 
 				if(!Reg.CheckReg())
 				{
-					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18, FontStyle.Italic|FontStyle.Bold);
+					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18 / FontScale, FontStyle.Italic|FontStyle.Bold);
 					System.Drawing.SolidBrush StringBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Gray);
 					StringFormat Format = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 					ev.Graphics.DrawString("Unregistered", StringFont, StringBrush, 100, 1, Format);
@@ -420,17 +440,18 @@ namespace Cowculator
 		{
 			try
 			{		
+				ScaleForPrinter(sender, ev);
 				double TotalAverage = 0;
-				Font printFont = new Font(FontFamily.GenericSansSerif, 14);
+				Font printFont = new Font(FontFamily.GenericSansSerif, 14 / FontScale);
 				SolidBrush printBrush = new SolidBrush(Color.Black);
 				Pen printPen = new Pen(printBrush, 2);
 
 				ev.Graphics.DrawString("TELLETIA Cowculator - Out of Parlour Listing" , printFont, printBrush, 45, 10);
-				printFont = new Font(FontFamily.GenericSansSerif, 10);
+				printFont = new Font(FontFamily.GenericSansSerif, 10 / FontScale);
 				ev.Graphics.DrawString("Example Dairy Equipment Ltd. 1 Sample Lane, Sampleton, EX1 1AA" , printFont, printBrush, 45, 30);
 				ev.Graphics.DrawImage(newImage, 10, 10);
 				ev.Graphics.DrawLine(printPen, 10, 70, 820, 70);	
-				printFont = new Font(FontFamily.GenericSansSerif, 8);
+				printFont = new Font(FontFamily.GenericSansSerif, 8 / FontScale);
 				ev.Graphics.DrawString(DateTime.Now.ToShortTimeString()+" - "+DateTime.Now.ToLongDateString() , printFont, printBrush, 10, 50);
 				ev.Graphics.DrawString("Cow\n\r No" , printFont, printBrush, 15, 100);
 				ev.Graphics.DrawString("Group" , printFont, printBrush, 60, 115);
@@ -454,7 +475,7 @@ namespace Cowculator
 				// if the soft is unregistered print a notice on the page
 				if(!Reg.CheckReg())
 				{
-					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18, FontStyle.Italic|FontStyle.Bold);
+					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18 / FontScale, FontStyle.Italic|FontStyle.Bold);
 					System.Drawing.SolidBrush StringBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Gray);
 					StringFormat Format = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 					ev.Graphics.DrawString("Unregistered", StringFont, StringBrush, 100, 1, Format);
@@ -534,16 +555,17 @@ namespace Cowculator
 		{
 			try
 			{		
-				Font printFont = new Font(FontFamily.GenericSansSerif, 14);
+				ScaleForPrinter(sender, ev);
+				Font printFont = new Font(FontFamily.GenericSansSerif, 14 / FontScale);
 				SolidBrush printBrush = new SolidBrush(Color.Black);
 				Pen printPen = new Pen(printBrush, 2);
 
 				ev.Graphics.DrawString("TELLETIA Cowculator - Out of Parlour Attention List" , printFont, printBrush, 45, 10);
-				printFont = new Font(FontFamily.GenericSansSerif, 10);
+				printFont = new Font(FontFamily.GenericSansSerif, 10 / FontScale);
 				ev.Graphics.DrawString("Example Dairy Equipment Ltd. 1 Sample Lane, Sampleton, EX1 1AA" , printFont, printBrush, 45, 30);
 				ev.Graphics.DrawImage(newImage, 10, 10);
 				ev.Graphics.DrawLine(printPen, 10, 70, 820, 70);	
-				printFont = new Font(FontFamily.GenericSansSerif, 8);
+				printFont = new Font(FontFamily.GenericSansSerif, 8 / FontScale);
 				ev.Graphics.DrawString(DateTime.Now.ToShortTimeString()+" - "+DateTime.Now.ToLongDateString() , printFont, printBrush, 10, 50);
 				ev.Graphics.DrawString("Cow\n\r No" , printFont, printBrush, 15, 100);
 
@@ -552,7 +574,7 @@ namespace Cowculator
 				// if the soft is unregistered print a notice on the page
 				if(!Reg.CheckReg())
 				{
-					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18, FontStyle.Italic|FontStyle.Bold);
+					System.Drawing.Font StringFont = new System.Drawing.Font(FontFamily.GenericSansSerif, 18 / FontScale, FontStyle.Italic|FontStyle.Bold);
 					System.Drawing.SolidBrush StringBrush = new System.Drawing.SolidBrush(System.Drawing.Color.Gray);
 					StringFormat Format = new StringFormat(StringFormatFlags.DirectionRightToLeft);
 					ev.Graphics.DrawString("Unregistered", StringFont, StringBrush, 100, 1, Format);
