@@ -82,10 +82,16 @@ public class ControllerTests : IClassFixture<MeridianBus>
 	[Fact]
 	public void MicroLiteUploadsAndDownloads()
 	{
+		Cow herd = Herd();
+		Cow.Data daisy = herd.GetCow(new Cow.Data(12));
+		daisy.IP_Feed.TotalInParlourFeed = 150;
+		daisy.Milk.Milkings[0].Evening = 11.2f;
+		daisy.Milk.Milkings[1].Morning = 12.4f;
+		daisy.Milk.Milkings[1].Evening = 13.5f;
 		Cow back = new Cow();
 		Ui ui = Ui.Run(() =>
 		{
-			Assert.True(new MicroLite("COM1", MicroLite.SerialDirections.Send, Herd()).UploadData());
+			Assert.True(new MicroLite("COM1", MicroLite.SerialDirections.Send, herd).UploadData());
 			Assert.True(new MicroLite("COM1", MicroLite.SerialDirections.Get, back).DownloadData());
 		});
 		Assert.Empty(ui.Messages);
@@ -93,6 +99,10 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		Assert.Equal(3, back.GetCow(new Cow.Data(12)).Group);
 		Assert.Equal("0000000000001234", back.GetCow(new Cow.Data(12)).TagCode);
 		Assert.True(back.GetCow(new Cow.Data(7)).Warnings.Dry);
+		Cow.Data milk = back.GetCow(new Cow.Data(12));
+		Assert.Equal(150f, milk.IP_Feed.TotalInParlourFeed);
+		// The yields come back in the order the link sends them: the last, then the second to the last.
+		Assert.Equal(new float[] {13.5f, 11.2f, 12.4f, 13.5f}, new float[] {milk.Milk.MilkRecording3, milk.Milk.MilkRecording2, milk.Milk.MilkRecording1, milk.Milk.MilkRecording0});
 	}
 
 	[Fact]
@@ -122,12 +132,17 @@ public class ControllerTests : IClassFixture<MeridianBus>
 	}
 
 	[Fact]
-	public void TheMainWindowKeepsTheAttentionList()
+	public void TheMainWindowSendsAndGetsTheOutOfParlourCowsAndKeepsTheAttentionList()
 	{
 		Cow herd = Herd();
 		herd.GetCow(new Cow.Data(12)).OOP_Feed.UneatenA = 3f;
-		Ui.Run(() => new OutOfParlour("COM1", OutOfParlour.SerialDirections.Send, herd).UploadData());
+		herd.GetCow(new Cow.Data(12)).OOP_Feed.TotalA = 25;
+		herd.GetCow(new Cow.Data(12)).OOP_Feed.TotalB = 12;
 		MainForm main = Herds.StartWith(herd);
+		Ui.Run(() => Ui.Menu(main, "Controllers", "Send to Out of Parlour"), oop => Ui.Click(oop, "MicroUploadButton"));
+		Ui.Run(() => Ui.Menu(main, "Controllers", "Get from Out of Parlour"), oop => Ui.Click(oop, "MicroUploadButton"));
+		Assert.Equal(25f, Herds.Of(main).GetCow(new Cow.Data(12)).OOP_Feed.TotalA);
+		Assert.Equal(12f, Herds.Of(main).GetCow(new Cow.Data(12)).OOP_Feed.TotalB);
 		Ui.Run(() => Ui.Menu(main, "Controllers", "Attentions"), attention => Ui.Click(attention, "MicroUploadButton"));
 		Assert.Equal(12, Herds.Of(main).AttentionList[1].Cow);
 		Assert.Equal(30, Herds.Of(main).AttentionList[1].Extra);

@@ -1519,23 +1519,23 @@ namespace MK3SLINK
 		/// <param name="primary">Specifies whether this values is primary, see MergePrimary Enum</param>
 		public void Merge( Cow cows2Merge, MergePrimary primary )
 		{
-			// With Cows as primary, every cow from the argument goes through CreateCow. A cow
+			// With Argument as primary, every cow from the argument goes through CreateCow. A cow
 			// number already here is replaced by the argument's record through SetCow and gets a
 			// merge history entry, and a new number is appended.
-			if ( primary == MergePrimary.Cows )
+			if ( primary == MergePrimary.Argument )
 			{
-				//Primary, this cows win
+				//Argument, Cows2Merge Win.
 				for ( int i = 0; i < cows2Merge.NumCows(); i++ )
 				{
 					CreateCow( cows2Merge.GetCow(i), "Cow Merged on " + DateTime.Now.ToShortDateString() );
 				}
 			}
-			else if ( primary == MergePrimary.Argument )
+			else if ( primary == MergePrimary.Cows )
 			{
-				//Argument, Cows2Merge Win.
+				//Primary, this cows win
 				for ( int i = 0; i < Cows.Count; i++ )
 				{
-					// With Argument as primary, this list's cows are merged into the argument, and
+					// With Cows as primary, this list's cows are merged into the argument, and
 					// then this object takes the argument's ArrayList itself. After this, both
 					// objects share one list.
 					cows2Merge.CreateCow( this.GetCow(i), "Cow Merged on " + DateTime.Now.ToShortDateString() );

@@ -317,7 +317,7 @@ namespace MK3SLINK
 				SendChars((CowToProccess.Milk.MilkYield*10).ToString("000"));
 
 				//1 milking ago
-				SendChars(CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[3].ToString("000"));
+				SendChars((CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[3]*10).ToString("000"));
 
 				//total In Parlour Feed
 				if ((CowToProccess.IP_Feed.TotalInParlourFeed*100)>0 && (CowToProccess.IP_Feed.TotalInParlourFeed*100)<99999)
@@ -375,9 +375,9 @@ namespace MK3SLINK
 				SendChars(CowToProccess.TagCode);
 
 				//Milk Yields
-				SendChars(CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[1].ToString("000"));
-				SendChars(CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[2].ToString("000"));
-				SendChars(CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[3].ToString("000"));
+				SendChars((CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[1]*10).ToString("000"));
+				SendChars((CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[2]*10).ToString("000"));
+				SendChars((CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[3]*10).ToString("000"));
 
 				//send check sum
 				DllFunctions.ChkSum &= 127;
@@ -654,7 +654,7 @@ namespace MK3SLINK
 					TCow.Milk.MilkYield = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn, 10, 3))/10;
 
 					//Total IP Feed
-					TCow.IP_Feed.TotalInParlourFeed = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn, 16, 5))/10;
+					TCow.IP_Feed.TotalInParlourFeed = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn, 16, 5))/100;
 
 					//total milk
 					TCow.Milk.TotalMilkYield = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn, 21, 6))/10;

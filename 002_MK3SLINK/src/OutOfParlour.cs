@@ -1103,10 +1103,10 @@ namespace MK3SLINK
 				NewCow.OOP_Feed.UneatenB = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn,18,3))/10f;
 				
 				//******** Add Total Feed A 
-				NewCow.OOP_Feed.TotalA = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn,21,4));
+				NewCow.OOP_Feed.TotalA = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn,21,4))/10f;
 		
 				//******** Add Total Feed B
-				NewCow.OOP_Feed.TotalB = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn,25,4));
+				NewCow.OOP_Feed.TotalB = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn,25,4))/10f;
 				
 				//******** Add Visit Length
 				NewCow.OOP_Feed.VisitLength = float.Parse(System.Text.Encoding.ASCII.GetString(DllFunctions.SerialIn,32,3));
