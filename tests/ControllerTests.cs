@@ -43,8 +43,10 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		Assert.Empty(ui.Messages);
 		Assert.True(Download().CowExists(99));
 
-		Herds.Of(main).Delete(Herds.Of(main).GetCowIndex(new Cow.Data(99)));
-		Herds.Of(main).Settings.DeleteCowsOnSend = true;
+		Ui.Find<ListView>(main, "listView1").Items[2].Selected = true;
+		Ui.Run(DialogResult.Yes, () => Ui.Menu(main, "Cows", "Delete Cow"));
+		Assert.False(Herds.Of(main).CowExists(99));
+		Ui.Menu(main, "Controllers", "Delete Cows on Send");
 		Herds.Of(main).GetCow(new Cow.Data(12)).Group = 9;
 		Ui.Run(() => Ui.Menu(main, "Controllers", "Send to In Parlour"), micro => Ui.Click(micro, "MicroUploadButton"));
 		Assert.False(Download().CowExists(99));

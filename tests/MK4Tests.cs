@@ -5,17 +5,18 @@ using Xunit;
 
 public class MK4Tests : IClassFixture<MK4>
 {
-	static Cow MK4Herd()
+	// Starts the main window on the herd and selects the MK4 through its menu item.
+	static MainForm StartOnMK4(Cow herd)
 	{
-		Cow herd = new Cow();
-		herd.Settings.ControlVersion = Cow.settings.MicroControlVersion.MK4;
-		return herd;
+		MainForm main = Herds.StartWith(herd);
+		Ui.Menu(main, "Controllers", "MK4 (LAN) Controller");
+		return main;
 	}
 
 	[Fact]
 	public void TheMainWindowSendsTheHerdToTheMK4AndGetsItBackIntoANewHerd()
 	{
-		Cow herd = MK4Herd();
+		Cow herd = new Cow();
 		Cow.Data daisy = herd.CreateCow(12);
 		daisy.Name = "Daisy";
 		daisy.Group = 3;
@@ -28,12 +29,12 @@ public class MK4Tests : IClassFixture<MK4>
 		buttercup.Name = "Buttercup";
 		buttercup.Warnings.Slow = true;
 		buttercup.Warnings.Test = true;
-		MainForm main = Herds.StartWith(herd);
+		MainForm main = StartOnMK4(herd);
 		Ui sent = Ui.Run(() => Ui.Menu(main, "Controllers", "Send to In Parlour"), mk4 => Ui.Click(mk4, "MicroUploadButton"));
 		Assert.Equal(new string[] {"Upload Complete"}, sent.Messages);
 		main.Dispose();
 
-		MainForm other = Herds.StartWith(MK4Herd());
+		MainForm other = StartOnMK4(new Cow());
 		Ui got = Ui.Run(() => Ui.Menu(other, "Controllers", "Get from In Parlour"), mk4 => Ui.Click(mk4, "MicroUploadButton"));
 		Assert.Equal(new string[] {"Download Complete"}, got.Messages);
 		Cow back = Herds.Of(other);

@@ -326,6 +326,28 @@ public class MainFormTests
 	}
 
 	[Fact]
+	public void AStartCountsTheDaysInMilkFromTheCalvingDate()
+	{
+		Cow herd = new Cow();
+		herd.CreateCow(12).CalvingDate = DateTime.Today.AddDays(-100).ToShortDateString();
+		MainForm main = Herds.StartWith(herd);
+		Assert.Equal(100, Herds.Of(main).GetCow(new Cow.Data(12)).Milk.LactationDays);
+		main.Dispose();
+	}
+
+	[Fact]
+	public void AnUnreadableHerdFileIsNotWrittenOverWhenTheWindowCloses()
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(Herds.HerdFile.Replace('\\', '/')));
+		File.WriteAllText(Herds.HerdFile, "not a herd");
+		MainForm main = null;
+		Ui ui = Ui.Run(() => main = Herds.Start());
+		Assert.StartsWith("Error: Could not load the herd file", ui.Messages[0]);
+		main.Close();
+		Assert.Equal("not a herd", File.ReadAllText(Herds.HerdFile));
+	}
+
+	[Fact]
 	public void AnUnhandledErrorIsShownInTheCrashForm()
 	{
 		string report = null;

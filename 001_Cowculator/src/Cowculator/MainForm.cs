@@ -26,6 +26,7 @@ namespace Cowculator
 		private System.Windows.Forms.MenuItem menuCowOp;
 		private System.Windows.Forms.MenuItem menuGroupOp;
 		private System.Windows.Forms.MenuItem menuEditGroups;
+		private System.Windows.Forms.MenuItem menuDeleteCow;
 		private System.Windows.Forms.MenuItem menuControllers;
 		private System.Windows.Forms.MenuItem menuSendIP;
 		private System.Windows.Forms.MenuItem menuGetIP;
@@ -33,6 +34,8 @@ namespace Cowculator
 		private System.Windows.Forms.MenuItem menuGetOOP;
 		private System.Windows.Forms.MenuItem menuAttentions;
 		private System.Windows.Forms.MenuItem menuMonitor;
+		private System.Windows.Forms.MenuItem menuMK4;
+		private System.Windows.Forms.MenuItem menuDeleteOnSend;
 		private System.Windows.Forms.MenuItem menuHelp;
 		private System.Windows.Forms.MenuItem menuAbout;
 		private System.Windows.Forms.ListView listView1;
@@ -43,6 +46,8 @@ namespace Cowculator
 		private System.Drawing.Image Logo;
 		private Cow CowData = new Cow();
 		private string HerdFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\TELLETIA Cowculator\\CowData.ccf";
+		// Set when the herd file could not be read, so that closing does not write over it.
+		private bool HerdNotLoaded = false;
 
 		[STAThread]
 		static void Main()
@@ -63,9 +68,15 @@ namespace Cowculator
 			{
 				CowSerializer mySerializer = new CowSerializer();
 				if (mySerializer.LoadCowSerialization(HerdFile))
+				{
 					CowData = mySerializer.GetCows();
+					CowData.UpdateCowData();
+				}
 				else
+				{
+					HerdNotLoaded = true;
 					MessageBox.Show("Error: Could not load the herd file " + HerdFile + "\r\n" + mySerializer.GetException().Message, "TELLETIA Cowculator");
+				}
 			}
 			LoadCowList();
 		}
@@ -78,6 +89,8 @@ namespace Cowculator
 				Cow.Data CowInfo = CowData.GetCow(i);
 				listView1.Items.Add(new ListViewItem(new string[] {CowInfo.Cow.ToString("0000"), CowInfo.Group.ToString(), CowInfo.Name}));
 			}
+			menuMK4.Checked = (CowData.Settings.ControlVersion == Cow.settings.MicroControlVersion.MK4);
+			menuDeleteOnSend.Checked = CowData.Settings.DeleteCowsOnSend;
 		}
 
 		private void SaveHerd()
@@ -104,6 +117,7 @@ namespace Cowculator
 			this.menuCowOp = new System.Windows.Forms.MenuItem();
 			this.menuGroupOp = new System.Windows.Forms.MenuItem();
 			this.menuEditGroups = new System.Windows.Forms.MenuItem();
+			this.menuDeleteCow = new System.Windows.Forms.MenuItem();
 			this.menuControllers = new System.Windows.Forms.MenuItem();
 			this.menuSendIP = new System.Windows.Forms.MenuItem();
 			this.menuGetIP = new System.Windows.Forms.MenuItem();
@@ -111,6 +125,8 @@ namespace Cowculator
 			this.menuGetOOP = new System.Windows.Forms.MenuItem();
 			this.menuAttentions = new System.Windows.Forms.MenuItem();
 			this.menuMonitor = new System.Windows.Forms.MenuItem();
+			this.menuMK4 = new System.Windows.Forms.MenuItem();
+			this.menuDeleteOnSend = new System.Windows.Forms.MenuItem();
 			this.menuHelp = new System.Windows.Forms.MenuItem();
 			this.menuAbout = new System.Windows.Forms.MenuItem();
 			this.listView1 = new System.Windows.Forms.ListView();
@@ -158,7 +174,8 @@ namespace Cowculator
 																					 this.menuCowInfo,
 																					 this.menuCowOp,
 																					 this.menuGroupOp,
-																					 this.menuEditGroups});
+																					 this.menuEditGroups,
+																					 this.menuDeleteCow});
 			this.menuCows.Text = "&Cows";
 			this.menuNewCows.Index = 0;
 			this.menuNewCows.Text = "&New Cows...";
@@ -175,6 +192,9 @@ namespace Cowculator
 			this.menuEditGroups.Index = 4;
 			this.menuEditGroups.Text = "&Edit Groups...";
 			this.menuEditGroups.Click += new System.EventHandler(this.menuEditGroups_Click);
+			this.menuDeleteCow.Index = 5;
+			this.menuDeleteCow.Text = "&Delete Cow";
+			this.menuDeleteCow.Click += new System.EventHandler(this.menuDeleteCow_Click);
 			// 
 			// menuControllers
 			// 
@@ -185,7 +205,9 @@ namespace Cowculator
 																							this.menuSendOOP,
 																							this.menuGetOOP,
 																							this.menuAttentions,
-																							this.menuMonitor});
+																							this.menuMonitor,
+																							this.menuMK4,
+																							this.menuDeleteOnSend});
 			this.menuControllers.Text = "C&ontrollers";
 			this.menuSendIP.Index = 0;
 			this.menuSendIP.Text = "&Send to In Parlour...";
@@ -205,6 +227,12 @@ namespace Cowculator
 			this.menuMonitor.Index = 5;
 			this.menuMonitor.Text = "&Meridian Monitor...";
 			this.menuMonitor.Click += new System.EventHandler(this.menuMonitor_Click);
+			this.menuMK4.Index = 6;
+			this.menuMK4.Text = "MK&4 (LAN) Controller";
+			this.menuMK4.Click += new System.EventHandler(this.menuMK4_Click);
+			this.menuDeleteOnSend.Index = 7;
+			this.menuDeleteOnSend.Text = "&Delete Cows on Send";
+			this.menuDeleteOnSend.Click += new System.EventHandler(this.menuDeleteOnSend_Click);
 			// 
 			// menuHelp
 			// 
@@ -263,7 +291,8 @@ namespace Cowculator
 
 		private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			SaveHerd();
+			if (!HerdNotLoaded)
+				SaveHerd();
 		}
 
 		private void menuImport_Click(object sender, System.EventArgs e)
@@ -271,6 +300,7 @@ namespace Cowculator
 			FullImport dlgImport = new FullImport(CowData, progressBar1);
 			dlgImport.ShowDialog();
 			CowData = dlgImport.GetCows();
+			CowData.UpdateCowData();
 			LoadCowList();
 		}
 
@@ -288,6 +318,7 @@ namespace Cowculator
 
 		private void menuSave_Click(object sender, System.EventArgs e)
 		{
+			HerdNotLoaded = false;
 			SaveHerd();
 		}
 
@@ -344,6 +375,15 @@ namespace Cowculator
 			LoadCowList();
 		}
 
+		private void menuDeleteCow_Click(object sender, System.EventArgs e)
+		{
+			if (listView1.SelectedItems.Count == 0)
+				return;
+			if (MessageBox.Show("Do you wish to delete cow number " + listView1.SelectedItems[0].Text + "?", "TELLETIA Cowculator", MessageBoxButtons.YesNo) == DialogResult.Yes)
+				CowData.Delete(listView1.SelectedIndices[0]);
+			LoadCowList();
+		}
+
 		private void menuSendIP_Click(object sender, System.EventArgs e)
 		{
 			if (CowData.Settings.ControlVersion == Cow.settings.MicroControlVersion.MK4)
@@ -365,6 +405,7 @@ namespace Cowculator
 				if (dlgMicro.ShowDialog() == DialogResult.OK)
 					CowData = dlgMicro.GetCows();
 			}
+			CowData.UpdateCowData();
 			LoadCowList();
 		}
 
@@ -379,6 +420,7 @@ namespace Cowculator
 			OutOfParlour dlgOOP = new OutOfParlour(CowData.Settings.OOP_Comm, OutOfParlour.SerialDirections.Get, CowData);
 			if (dlgOOP.ShowDialog() == DialogResult.OK)
 				CowData = dlgOOP.GetCows();
+			CowData.UpdateCowData();
 			LoadCowList();
 		}
 
@@ -392,6 +434,21 @@ namespace Cowculator
 		private void menuMonitor_Click(object sender, System.EventArgs e)
 		{
 			new MeridianMonitor().ShowDialog();
+		}
+
+		private void menuMK4_Click(object sender, System.EventArgs e)
+		{
+			if (menuMK4.Checked)
+				CowData.Settings.ControlVersion = Cow.settings.MicroControlVersion.MK3s;
+			else
+				CowData.Settings.ControlVersion = Cow.settings.MicroControlVersion.MK4;
+			LoadCowList();
+		}
+
+		private void menuDeleteOnSend_Click(object sender, System.EventArgs e)
+		{
+			CowData.Settings.DeleteCowsOnSend = !menuDeleteOnSend.Checked;
+			LoadCowList();
 		}
 
 		private void menuAbout_Click(object sender, System.EventArgs e)
