@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -348,16 +349,54 @@ public class MainFormTests
 	}
 
 	[Fact]
-	public void AnUnhandledErrorIsShownInTheCrashForm()
+	public void AboutShowsTheVersionAndThatTheCopyIsUnregistered()
 	{
-		string report = null;
+		Cow herd = new Cow();
+		herd.Settings.Farmer = "Home Farm";
+		MainForm main = Herds.StartWith(herd);
+		string registration = null;
+		Ui.Run(() => Ui.Menu(main, "Help", "About"), about => registration = Ui.Find<Label>(about, "label2").Text);
+		Assert.Equal("Unregistered", registration);
+		Assert.Equal("1.0.0", typeof(MainForm).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion);
+		main.Dispose();
+	}
+
+	// Raises an unhandled error and clicks Send on its crash report.
+	static Ui CrashAndSend()
+	{
 		MethodInfo handler = typeof(MainForm).GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static);
-		Ui.Run(() => handler.Invoke(null, new object[] {null, new ThreadExceptionEventArgs(new InvalidOperationException("the herd is on fire"))}), crash =>
+		return Ui.Run(() => handler.Invoke(null, new object[] {null, new ThreadExceptionEventArgs(new InvalidOperationException("the herd is on fire"))}), crash => Ui.Click(crash, "button2"));
+	}
+
+	[Fact]
+	public void AnUnhandledErrorsReportIsMailedWhenSendIsClicked()
+	{
+		Assert.StartsWith("Error: Could not send the crash report", CrashAndSend().Messages[0]);
+
+		ProcessStartInfo start = new ProcessStartInfo("python3", "-u -m smtpd -n -c DebuggingServer 127.0.0.1:25");
+		start.UseShellExecute = false;
+		start.RedirectStandardOutput = true;
+		Process smtp = Process.Start(start);
+		for (int wait = 0; wait < 50 && !Listening(); wait++)
+			Thread.Sleep(100);
+		Assert.Empty(CrashAndSend().Messages);
+		smtp.Kill();
+		string received = smtp.StandardOutput.ReadToEnd();
+		Assert.Contains("To: crashreports@localhost", received);
+		Assert.Contains("has crashed", received);
+		Assert.Contains("the herd is on fire", received);
+	}
+
+	static bool Listening()
+	{
+		try
 		{
-			report = Ui.Find<TextBox>(crash, "textBox1").Text;
-			crash.Close();
-		});
-		Assert.Contains("has crashed", report);
-		Assert.Contains("the herd is on fire", report);
+			new System.Net.Sockets.TcpClient("localhost", 25).Close();
+			return true;
+		}
+		catch (System.Net.Sockets.SocketException)
+		{
+			return false;
+		}
 	}
 }

@@ -5,7 +5,8 @@ using MK3SLINK;
 namespace Cowculator
 {
 	/// <summary>
-	/// The About dialog: product name, version and the farmer the copy is registered to.
+	/// The About dialog: product name, version and the farmer the copy is registered to, or
+	/// "Unregistered" when the registration check refuses.
 	/// </summary>
 	public class About : System.Windows.Forms.Form
 	{
@@ -17,7 +18,10 @@ namespace Cowculator
 		{
 			InitializeComponent();
 			label1.Text = Application.ProductName + "\r\nVersion " + Application.ProductVersion;
-			label2.Text = "Registered to: " + CowData.Settings.Farmer;
+			if (new RegApp(CowData.Settings).CheckReg())
+				label2.Text = "Registered to: " + CowData.Settings.Farmer;
+			else
+				label2.Text = "Unregistered";
 		}
 
 		#region Windows Form Designer generated code

@@ -123,8 +123,22 @@ namespace Cowculator
 			Close();
 		}
 
+		/// <summary>
+		/// "Send" mails the report through the SMTP server named in the program's settings to the
+		/// address there, then closes the dialog.
+		/// </summary>
 		private void button2_Click(object sender, System.EventArgs e)
 		{
+			try
+			{
+				string address = System.Configuration.ConfigurationSettings.AppSettings["CrashReportAddress"];
+				new System.Net.Mail.SmtpClient(System.Configuration.ConfigurationSettings.AppSettings["CrashReportSmtpServer"]).Send(address, address, "TELLETIA Cowculator Crash Report", textBox1.Text);
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show("Error: Could not send the crash report\r\n" + ex.Message, "TELLETIA Cowculator");
+			}
+			Close();
 		}
 	}
 }
