@@ -10,15 +10,21 @@ using Xunit;
 
 public class MainFormTests
 {
-	// Starts the main window on a herd file holding cows 12 (Daisy) and 7 (Buttercup), group 0.
-	static MainForm StartWithHerd()
+	// Cows 12 (Daisy) and 7 (Buttercup), group 0.
+	static Cow TwoCows()
 	{
 		Cow herd = new Cow();
 		herd.CreateCow(12).Name = "Daisy";
 		herd.GetCow(new Cow.Data(12)).TagCode = "0000000000000012";
 		herd.CreateCow(7).Name = "Buttercup";
 		herd.GetCow(new Cow.Data(7)).TagCode = "0000000000000007";
-		return Herds.StartWith(herd);
+		return herd;
+	}
+
+	// Starts the main window on a herd file holding TwoCows.
+	static MainForm StartWithHerd()
+	{
+		return Herds.StartWith(TwoCows());
 	}
 
 	static ListView CowList(Form main)
@@ -60,13 +66,11 @@ public class MainFormTests
 		again.Dispose();
 	}
 
-	// Cow 7 of StartWithHerd's herd with feeds, out-of-parlour feeds, warnings, recordings and a journal entry.
+	// TwoCows, cow 7 with feeds, out-of-parlour feeds, warnings, recordings and a journal entry.
 	static MainForm StartWithAFedCow()
 	{
-		Cow herd = new Cow();
-		herd.CreateCow(12).Name = "Daisy";
-		Cow.Data cow = herd.CreateCow(7);
-		cow.Name = "Buttercup";
+		Cow herd = TwoCows();
+		Cow.Data cow = herd.GetCow(new Cow.Data(7));
 		cow.CalvingDate = DateTime.Today.AddDays(-30).ToShortDateString();
 		cow.IP_Feed.InParlourFeed = 4;
 		cow.OOP_Feed.FeedA = 2.5f;
@@ -79,13 +83,6 @@ public class MainFormTests
 		cow.Milk.MilkRecording3 = 23;
 		cow.Journal.Add(new Cow.Data.JournalEvent("Calved", "Heifer calf", 1));
 		return Herds.StartWith(herd);
-	}
-
-	static Cow.Data SavedCow7()
-	{
-		CowSerializer saved = new CowSerializer();
-		Assert.True(saved.LoadCowSerialization(Herds.HerdFile));
-		return saved.GetCows().GetCow(new Cow.Data(7));
 	}
 
 	[Fact]
@@ -104,7 +101,9 @@ public class MainFormTests
 		});
 		Assert.Empty(ui.Messages);
 		main.Close();
-		Cow.Data cow = SavedCow7();
+		CowSerializer saved = new CowSerializer();
+		Assert.True(saved.LoadCowSerialization(Herds.HerdFile));
+		Cow.Data cow = saved.GetCows().GetCow(new Cow.Data(7));
 		Assert.Equal(4f, cow.IP_Feed.InParlourFeed);
 		Assert.Equal(2.5f, cow.OOP_Feed.FeedA);
 		Assert.Equal(1.25f, cow.OOP_Feed.FeedB);
