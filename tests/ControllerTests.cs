@@ -87,6 +87,7 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		Cow herd = Herd();
 		Cow.Data daisy = herd.GetCow(new Cow.Data(12));
 		daisy.IP_Feed.TotalInParlourFeed = 150;
+		daisy.Milk.Milkings[0].Morning = 10.3f;
 		daisy.Milk.Milkings[0].Evening = 11.2f;
 		daisy.Milk.Milkings[1].Morning = 12.4f;
 		daisy.Milk.Milkings[1].Evening = 13.5f;
@@ -103,8 +104,8 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		Assert.True(back.GetCow(new Cow.Data(7)).Warnings.Dry);
 		Cow.Data milk = back.GetCow(new Cow.Data(12));
 		Assert.Equal(150f, milk.IP_Feed.TotalInParlourFeed);
-		// The yields come back in the order the link sends them: the last, then the second to the last.
-		Assert.Equal(new float[] {13.5f, 11.2f, 12.4f, 13.5f}, new float[] {milk.Milk.MilkRecording3, milk.Milk.MilkRecording2, milk.Milk.MilkRecording1, milk.Milk.MilkRecording0});
+		Assert.Equal(new float[] {10.3f, 11.2f, 12.4f, 13.5f}, new float[] {milk.Milk.MilkRecording3, milk.Milk.MilkRecording2, milk.Milk.MilkRecording1, milk.Milk.MilkRecording0});
+		Assert.Equal(10.3f, milk.Milk.ConvMilkYield(back.Settings.MilkingsPerDAY)[0]);
 	}
 
 	[Fact]

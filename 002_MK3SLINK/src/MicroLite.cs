@@ -317,7 +317,7 @@ namespace MK3SLINK
 				SendChars((CowToProccess.Milk.MilkYield*10).ToString("000"));
 
 				//1 milking ago
-				SendChars((CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[3]*10).ToString("000"));
+				SendChars((CowToProccess.Milk.ConvMilkYield(CowData.Settings.MilkingsPerDAY)[0]*10).ToString("000"));
 
 				//total In Parlour Feed
 				if ((CowToProccess.IP_Feed.TotalInParlourFeed*100)>0 && (CowToProccess.IP_Feed.TotalInParlourFeed*100)<99999)
