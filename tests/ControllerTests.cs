@@ -84,8 +84,12 @@ public class ControllerTests : IClassFixture<MeridianBus>
 	[Fact]
 	public void MicroLiteUploadsAndDownloads()
 	{
-		Cow herd = Herd();
+		// Cow 1005 comes first and is not sent: 4 digit numbers are off.
+		Cow herd = new Cow();
+		herd.CreateCow(1005);
+		herd.Merge(Herd(), Cow.MergePrimary.Argument);
 		Cow.Data daisy = herd.GetCow(new Cow.Data(12));
+		daisy.IP_Feed.InParlourFeed = 4.6f;
 		daisy.IP_Feed.TotalInParlourFeed = 150;
 		daisy.Milk.Milkings[0].Morning = 10.3f;
 		daisy.Milk.Milkings[0].Evening = 11.2f;
@@ -103,6 +107,7 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		Assert.Equal("0000000000001234", back.GetCow(new Cow.Data(12)).TagCode);
 		Assert.True(back.GetCow(new Cow.Data(7)).Warnings.Dry);
 		Cow.Data milk = back.GetCow(new Cow.Data(12));
+		Assert.Equal(5f, milk.IP_Feed.InParlourFeed);
 		Assert.Equal(150f, milk.IP_Feed.TotalInParlourFeed);
 		Assert.Equal(new float[] {10.3f, 11.2f, 12.4f, 13.5f}, new float[] {milk.Milk.MilkRecording3, milk.Milk.MilkRecording2, milk.Milk.MilkRecording1, milk.Milk.MilkRecording0});
 		Assert.Equal(10.3f, milk.Milk.ConvMilkYield(back.Settings.MilkingsPerDAY)[0]);
@@ -172,6 +177,20 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		});
 		Assert.Contains("Meridian Bus found on COM1:", ui.Messages[0]);
 		Assert.Contains("208, 9, 255", traffic);
+
+		// Closing the window while it runs ends the monitor too.
+		Ui.Run(DialogResult.Yes, () => Ui.Menu(main, "Controllers", "Meridian Monitor"), monitor =>
+		{
+			Timer close = new Timer();
+			close.Interval = 500;
+			close.Tick += delegate
+			{
+				close.Stop();
+				monitor.Close();
+			};
+			close.Start();
+			Ui.Click(monitor, "button_Start");
+		});
 		main.Dispose();
 	}
 
@@ -202,24 +221,48 @@ public class ControllerTests : IClassFixture<MeridianBus>
 		Assert.Equal(DialogResult.Cancel, mk4.DialogResult);
 	}
 
-	[Fact]
-	public void CancelDuringADownloadStopsQuietly()
+	// Clicks the dialog's button, and Cancel as soon as its label starts with the given text.
+	static Action<Form> CancelOn(string label)
 	{
-		Micro micro = new Micro("COM1", Micro.SerialDirections.Get, new Cow());
-		Ui ui = Ui.Run(() => micro.ShowDialog(), form =>
+		return form =>
 		{
 			Timer cancel = new Timer();
-			cancel.Interval = 300;
+			cancel.Interval = 20;
 			cancel.Tick += delegate
 			{
-				cancel.Stop();
-				Ui.Click(form, "MicroCancelButton");
+				if (Ui.Find<Label>(form, "label1").Text.StartsWith(label))
+				{
+					cancel.Stop();
+					Ui.Click(form, "MicroCancelButton");
+				}
 			};
 			cancel.Start();
 			Ui.Click(form, "MicroUploadButton");
-		});
+		};
+	}
+
+	[Fact]
+	public void CancelDuringATransferStopsQuietlyAndIsNotTakenForAFinishedOne()
+	{
+		Cow herd = Herd();
+		herd.GetCow(new Cow.Data(12)).OOP_Feed.UneatenA = 1.5f;
+		herd.GetCow(new Cow.Data(7)).OOP_Feed.UneatenB = 0.5f;
+		MeridianInterface link = new MeridianInterface();
+		MicroLite liteSend = new MicroLite("COM1", MicroLite.SerialDirections.Send, herd);
+		MicroLite liteGet = new MicroLite("COM1", MicroLite.SerialDirections.Get, new Cow());
+		Ui ui = Ui.Run(() =>
+		{
+			Assert.True(link.Micro("COM1", MeridianInterface.IODirection.Send, herd, 2, false));
+			Assert.False(link.Micro("COM1", MeridianInterface.IODirection.Send, herd, 2, true));
+			Assert.False(link.Micro("COM1", MeridianInterface.IODirection.Get, new Cow(), 2, true));
+			Assert.Equal(DialogResult.Cancel, liteSend.ShowDialog());
+			Assert.Equal(DialogResult.Cancel, liteGet.ShowDialog());
+			Assert.True(link.OutOfParlour("COM1", MeridianInterface.IO_OutofParlourDataRequest.CowData, MeridianInterface.IODirection.Send, herd, 2, false));
+			Assert.False(link.OutOfParlour("COM1", MeridianInterface.IO_OutofParlourDataRequest.CowData, MeridianInterface.IODirection.Send, herd, 2, true));
+			Assert.False(link.OutOfParlour("COM1", MeridianInterface.IO_OutofParlourDataRequest.CowData, MeridianInterface.IODirection.Get, new Cow(), 2, true));
+			Assert.False(link.OutOfParlour("COM1", MeridianInterface.IO_OutofParlourDataRequest.Attentions, MeridianInterface.IODirection.Get, null, 2, true));
+		}, CancelOn("Sending Cow"), CancelOn("Cow Number"), CancelOn("Sending Cow"), CancelOn("Cow Number"), CancelOn("Cow "), CancelOn("Cow Number"), CancelOn("Attention "));
 		Assert.Empty(ui.Messages);
-		Assert.Equal(DialogResult.Cancel, micro.DialogResult);
 	}
 
 	[Fact]

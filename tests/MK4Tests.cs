@@ -50,4 +50,26 @@ public class MK4Tests : IClassFixture<MK4>
 		Assert.True(buttercupAgain.Warnings.Slow && buttercupAgain.Warnings.Test && !buttercupAgain.Warnings.Mas);
 		other.Dispose();
 	}
+
+	[Fact]
+	public void AnMK4MilkRecordingReadsBackItsOwnTextWhereTheDecimalSeparatorIsAComma()
+	{
+		System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+		System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try
+		{
+			MK4MilkRecording recording = new MK4MilkRecording();
+			recording.LactationTotal = 1234.5f;
+			recording.MilkRecords[0] = 12.5f;
+			recording.ProductionRates[0] = 1.5f;
+			MK4MilkRecording back = MK4MilkRecording.Parse(recording.ToString());
+			Assert.Equal(1234.5f, back.LactationTotal);
+			Assert.Equal(12.5f, back.MilkRecords[0]);
+			Assert.Equal(1.5f, back.ProductionRates[0]);
+		}
+		finally
+		{
+			System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+		}
+	}
 }

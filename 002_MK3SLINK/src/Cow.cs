@@ -1157,9 +1157,8 @@ namespace MK3SLINK
 					{
 						for ( int c = 0; c < Cows.Count; c++ )
 						{
-							// Only slots 0 to 8 are moved. Each moved Midday value is then set to
-							// zero.
-							for ( int x = 0; x < 9; x++ )
+							// All ten slots are moved. Each moved Midday value is then set to zero.
+							for ( int x = 0; x < ((Cow.Data) Cows[c]).Milk.Milkings.Length; x++ )
 							{
 								((Cow.Data) Cows[c]).Milk.Milkings[x].Evening = ((Cow.Data) Cows[c]).Milk.Milkings[x].Midday;
 								((Cow.Data) Cows[c]).Milk.Milkings[x].Midday = 0;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Runtime.InteropServices;
 
@@ -34,6 +36,7 @@ namespace MK3SLINK
 				//Open the file and read values from it.
 				fs = new FileStream(FileName,FileMode.Open);
 				BinaryFormatter bf=new BinaryFormatter();
+				bf.Binder=new HerdBinder();
 				Cows=(Cow)bf.Deserialize(fs);
 			}
 			catch(Exception e)
@@ -72,6 +75,21 @@ namespace MK3SLINK
 					fsOut.Close();
 			}
 			return true;
+		}
+
+		///<Summary>
+		///		Lets a herd file name only the types a herd is made of: this library's own and the
+		///		ArrayList its lists are kept in. Any other type stops the load.
+		///</Summary>
+		private class HerdBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = typeName == typeof(ArrayList).FullName ? typeof(ArrayList) : typeof(Cow).Assembly.GetType(typeName);
+				if(type==null)
+					throw new SerializationException("The herd file holds a type that is not part of a herd: " + typeName);
+				return type;
+			}
 		}
 	}
 }

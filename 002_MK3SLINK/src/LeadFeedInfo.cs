@@ -189,6 +189,7 @@ namespace MK3SLINK
 			Default &= iGroup == 15;
 			Default &= iIncrementPerDay == 0;
 			Default &= iMaximum == 0;
+			Default &= !iEnabledMigration;
 			Default &= iMigratoryGroup == 15;
 			return Default;
 		}

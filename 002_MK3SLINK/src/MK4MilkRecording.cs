@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Runtime.Serialization;
 
 namespace MK3SLINK
@@ -148,11 +149,12 @@ namespace MK3SLINK
 		{
 			string s = "";
 
-			s += "LactationTotal:" + this.iLactationTotal.ToString()+",";
+			// Numbers are written with a '.' whatever the culture, as the ',' separates the parts.
+			s += "LactationTotal:" + this.iLactationTotal.ToString(CultureInfo.InvariantCulture)+",";
 
 			for (int i = MilkRecordSize-1; i >= 0; i--)
 			{
-				s+=this.iMilkRecords[i].ToString()+"-" + this.iMilkRecordTimes[i].ToString() + "-"+ this.iProductionRates[i].ToString()+",";
+				s+=this.iMilkRecords[i].ToString(CultureInfo.InvariantCulture)+"-" + this.iMilkRecordTimes[i].ToString() + "-"+ this.iProductionRates[i].ToString(CultureInfo.InvariantCulture)+",";
 			}
 
 
@@ -177,19 +179,19 @@ namespace MK3SLINK
 						if (p.StartsWith("LactationTotal:"))
 						{
 							childparts = p.Split(':');
-							record.LactationTotal = float.Parse(childparts[1]);
+							record.LactationTotal = float.Parse(childparts[1], CultureInfo.InvariantCulture);
 							
 						}
 						else
 						{
 							childparts = p.Split('-');
-							record.MilkRecords[count] = float.Parse(childparts[0]);
+							record.MilkRecords[count] = float.Parse(childparts[0], CultureInfo.InvariantCulture);
 							record.MilkRecordTimes[count] = DateTime.Parse(childparts[1]);
 							// A negative rate is written as "-x", so splitting on '-' yields a
 							// fourth piece; rejoining pieces 2 and 3 restores the sign. A date
 							// format containing '-' would shift the pieces and land in the catch.
 							if (childparts.Length==4) {childparts[2]+="-"+childparts[3];}
-							record.ProductionRates[count] = float.Parse(childparts[2]);
+							record.ProductionRates[count] = float.Parse(childparts[2], CultureInfo.InvariantCulture);
 							count--;
 						}
 					}

@@ -45,6 +45,8 @@ namespace MK3SLINK
 		{
 			if(ioDirection == IODirection.Get)
 			{
+				if(micro != null)
+					micro.Dispose();
 				micro = new Micro(COMPORT, MK3SLINK.Micro.SerialDirections.Get, 
 					CowData);
 				if(pause == true)
@@ -67,6 +69,8 @@ namespace MK3SLINK
 			}
 			else if(ioDirection == IODirection.Send)
 			{
+				if(micro != null)
+					micro.Dispose();
 				micro = new Micro(COMPORT, MK3SLINK.Micro.SerialDirections.Send, 
 					CowData);
 				if(pause == true)
@@ -85,6 +89,8 @@ namespace MK3SLINK
 
 				if(ioDirection == IODirection.Get)
 				{
+					if(outOfParlour != null)
+						outOfParlour.Dispose();
 					outOfParlour = new OutOfParlour(COMPORT, MK3SLINK.OutOfParlour.SerialDirections.Get, 
 						CowData);
 					if(pause == true)
@@ -106,6 +112,8 @@ namespace MK3SLINK
 				}
 				else if(ioDirection == IODirection.Send)
 				{
+					if(outOfParlour != null)
+						outOfParlour.Dispose();
 					outOfParlour = new OutOfParlour(COMPORT, MK3SLINK.OutOfParlour.SerialDirections.Send, 
 						CowData);
 					if(pause == true)
@@ -116,6 +124,8 @@ namespace MK3SLINK
 			}
 			else if (requestType == IO_OutofParlourDataRequest.Attentions)
 			{
+				if(oopAttentionLister != null)
+					oopAttentionLister.Dispose();
 				oopAttentionLister = new oopAttention(COMPORT);
 				if(pause == true)
 				{

@@ -156,7 +156,8 @@ namespace MK3SLINK
 			this.button_Start.Enabled=false;
 			
 
-			while (this.runMeriMon)
+			// Stop, or closing the window, ends the loop.
+			while (this.runMeriMon && this.Visible)
 			{
 				Port.BeginRead(1);
 				// crude.. keeps the form responsive while reading
@@ -194,6 +195,7 @@ namespace MK3SLINK
 					if(MessageBox.Show("Meridian Bus found on COM"+port.ToString()+
 						":\r\n\r\nUse this one?", "Fernbrook Cowculator - Meridian Monitor", MessageBoxButtons.YesNo)==DialogResult.Yes)
 						return tPort;
+					tPort.Close();
 				}
 				catch(System.IO.IOException) 
 				{

@@ -306,7 +306,7 @@ namespace MK3SLINK
 				}
 				if (Value.Length > 3)
 				{
-					Value = Value.Remove(3,Value.Length-4).ToString();
+					Value = Value.Remove(3,Value.Length-3).ToString();
 				}
 				// The checksum is updated before the write and a failed write is ignored, so a
 				// lost byte shows up only as a checksum error at the controller.
@@ -510,18 +510,21 @@ namespace MK3SLINK
 			
 		}
 
-		private void DoUpload()
+		private bool DoUpload()
 		{
 			int ReSend = 1, cow = 0, SendErrors = 0;
 			progressBar1.Maximum = CowData.NumCows();
 			progressBar1.Minimum = 0;
 			progressBar1.Step = 1;
 			CowData.Sort();
+			// Cows over 999 are not sent without Allow4Digit, so the upload starts at the first
+			// cow that is.
+			for (;(cow < CowData.NumCows()) && (!CowData.Settings.Allow4Digit) && (CowData.GetCow(cow).Cow > 999);cow++) {}
 			while (cow < CowData.NumCows())
 			{
 				if (WaitForCall() == false) 
 				{
-					return;
+					return false;
 				}
 				// The controller drives the exchange. 9 asks for the current record, 3 reports a
 				// checksum error and gets the record again, and 4 acknowledges it and moves on.
@@ -546,7 +549,7 @@ namespace MK3SLINK
 							}
 							if (cow >= CowData.NumCows()) 
 							{
-								return;
+								return true;
 							}
 						}
 						progressBar1.PerformStep();
@@ -575,16 +578,16 @@ namespace MK3SLINK
 				}
 				if (SendErrors >= 10)
 				{
-					if (MessageBox.Show("There have been 10 errors,\r\nDo you wish to continue?","TELLETIA Cowculator",MessageBoxButtons.YesNo)==DialogResult.Yes) SendErrors = 0; else return;
+					if (MessageBox.Show("There have been 10 errors,\r\nDo you wish to continue?","TELLETIA Cowculator",MessageBoxButtons.YesNo)==DialogResult.Yes) SendErrors = 0; else return false;
 				}
 
 				if (DllFunctions.Exit)
 				{
 					SerialIO.Close();
-					return;
+					return false;
 				}
 			}
-
+			return true;
 		}
 
 		private bool WaitForCall()
@@ -642,8 +645,15 @@ namespace MK3SLINK
 				Application.DoEvents();
 				// Deletions are sent before the records, on the same port.
 				if (CowData.Settings.DeleteCowsOnSend == true) DoDeleteCows();
-				DoUpload();
+				bool Uploaded = DoUpload();
 				SerialIO.Close();
+				// A cancel, an aborted read or No at the error prompt leaves the upload unfinished:
+				// the dialog keeps Cancel and false is returned.
+				if (!Uploaded)
+				{
+					this.Close();
+					return false;
+				}
 				label1.Text = "All Cows Uploaded";
 				this.DialogResult = DialogResult.OK;
 				this.Close();
@@ -747,7 +757,7 @@ namespace MK3SLINK
 			// the cow again. Only a returned 0 ends the download.
 			return 10000;
 		}
-		private void DoDownload()
+		private bool DoDownload()
 		{
 			int TotalCows = 1;
 			label1.Text = "Initialising Data Count";
@@ -755,7 +765,7 @@ namespace MK3SLINK
 			{
 				if (WaitForCall() == false) 
 				{
-					return;
+					return false;
 				}
 				if (DllFunctions.SerialIn[1] == 9)
 				{
@@ -782,7 +792,7 @@ namespace MK3SLINK
 				{
 					if (WaitForCall() == false) 
 					{
-						return;
+						return false;
 					}
 					if (DllFunctions.SerialIn[1] == 9)
 					{
@@ -796,7 +806,7 @@ namespace MK3SLINK
 				// A cow record is 59 bytes, offsets 0 to 58, with the checksum last.
 				if (WaitForCall(59) == false) 
 				{
-					return;
+					return false;
 				}
 				if (DllFunctions.SerialIn[1] == 6)
 				{
@@ -815,7 +825,7 @@ namespace MK3SLINK
 				{
 					if (WaitForCall() == false) 
 					{
-						return;
+						return false;
 					}
 					if (DllFunctions.SerialIn[1] == 9)
 					{
@@ -827,6 +837,8 @@ namespace MK3SLINK
 				}
 			}
 			SerialIO.Close();
+			// Only the end-of-list record (cow 0) finishes the download; a cancel does not.
+			return TotalCows == 0;
 		}
 		public bool DownloadData()
 		{
@@ -837,8 +849,13 @@ namespace MK3SLINK
 				label1.Text = "Contacting Control\n\rPlease Wait...";
 				SerialIO = FindMeridian();
 				Application.DoEvents();
-				DoDownload();
+				bool Downloaded = DoDownload();
 				SerialIO.Close();
+				if (!Downloaded)
+				{
+					this.Close();
+					return false;
+				}
 				label1.Text = "All Cows Downloaded";
 				this.DialogResult = DialogResult.OK;
 				this.Close();

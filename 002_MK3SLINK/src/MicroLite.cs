@@ -308,7 +308,7 @@ namespace MK3SLINK
 				SendByte(CowToProccess.Group.ToString());
 				
 				//in parlour feed
-				SendByte(CowToProccess.IP_Feed.InParlourFeed.ToString());
+				SendByte(CowToProccess.IP_Feed.InParlourFeed.ToString("000"));
 				
 				//Mastitis Days
 				SendChars(CowToProccess.Warnings.MasDays.ToString("00"));
@@ -403,7 +403,7 @@ namespace MK3SLINK
 		//2001.12.16 Code Creation
 		//Purpose :
 		//Trasmitted all cows info to the MK3
-		private void DoUpload()
+		private bool DoUpload()
 		{
 			int Clear = 1;
 			int Pos = 0;
@@ -411,10 +411,13 @@ namespace MK3SLINK
 			progressBar1.Maximum = CowData.NumCows();
 			progressBar1.Minimum = 0;
 			progressBar1.Step = 1;
+			// Cows over 999 are not sent without Allow4Digit, so the upload starts at the first
+			// cow that is.
+			for (;Pos < CowData.NumCows() && !CowData.Settings.Allow4Digit && CowData.GetCow(Pos).Cow > 999;Pos++) {}
 			while (Pos < CowData.NumCows())
 			{
 				if (!WaitForCall())
-					return;
+					return false;
 				//check for valid packet direction
 				if (DllFunctions.SerialIn[0] == 208)
 				{
@@ -447,7 +450,7 @@ namespace MK3SLINK
 								//break normal proccessing
 								if (Pos >= CowData.NumCows())
 								{
-									return;
+									return true;
 								}
 							}
 						}
@@ -492,7 +495,7 @@ namespace MK3SLINK
 					if (MessageBox.Show("There have been 10 errors,\r\nDo you wish to continue?", "Northfield Cowculator",MessageBoxButtons.YesNo) == DialogResult.No)
 					{
 						// Yes resets the count, so the next prompt comes after ten more failures.
-						return;
+						return false;
 					}
 					//reset errors back to zero
 					Errors = 0;
@@ -501,9 +504,10 @@ namespace MK3SLINK
 				if (DllFunctions.Exit == true)
 				{
 					SerialIO.Close();
-					return;
+					return false;
 				}
 			}
+			return true;
 		}
 
 
@@ -561,8 +565,14 @@ namespace MK3SLINK
 				label1.Text = "Contacting Control\n\rPlease Wait...";
 				SerialIO = new SerialPortServices(DllFunctions.COM, System.IO.FileAccess.ReadWrite, 208);
 				Application.DoEvents();
-				DoUpload();
+				bool Uploaded = DoUpload();
 				SerialIO.Close();
+				// A cancel, an aborted read or No at the error prompt leaves the upload unfinished.
+				if (!Uploaded)
+				{
+					this.Close();
+					return false;
+				}
 				label1.Text = "All Cows Uploaded";
 				this.DialogResult = DialogResult.OK;
 				this.Close();
@@ -705,7 +715,7 @@ namespace MK3SLINK
 		//2001.12.16 Code Creation
 		//Purpose :
 		//Trasmitted all cows' info from the MK3
-		private void DoDownload()
+		private bool DoDownload()
 		{
 			// Starts non-zero so the loop runs at least once. AddCowInternaly returning 0 ends the
 			// download.
@@ -716,7 +726,7 @@ namespace MK3SLINK
 			while (DllFunctions.Exit == false)
 			{
 				if (!WaitForCall())
-					return;
+					return false;
 				if (DllFunctions.SerialIn[1] == 9)
 				{	
 					//fill buffer with dummy 0001 val
@@ -739,7 +749,7 @@ namespace MK3SLINK
 				while (DllFunctions.Exit == false)
 				{
 					if (!WaitForCall())
-						return;
+						return false;
 					if (DllFunctions.SerialIn[1] == 9)
 					{	
 						//send request packet
@@ -754,7 +764,7 @@ namespace MK3SLINK
 					break;
 				//wait for data
 				if (!WaitForCall(59))
-					return;
+					return false;
 
 				//check for valid packet direction
 				if (DllFunctions.SerialIn[1] == 6)
@@ -775,7 +785,7 @@ namespace MK3SLINK
 				while (DllFunctions.Exit == false)
 				{
 					if (!WaitForCall())
-						return;
+						return false;
 					if (DllFunctions.SerialIn[1] == 9)
 					{	
 						//send request packet
@@ -788,6 +798,8 @@ namespace MK3SLINK
 			}
 			
 			SerialIO.Close();
+			// Only the end-of-list record (cow 0) finishes the download; a cancel does not.
+			return Cow == 0;
 		}
 
 		public bool DownloadData()
@@ -798,8 +810,13 @@ namespace MK3SLINK
 				label1.Text = "Contacting Control\n\rPlease Wait...";
 				SerialIO = new SerialPortServices(DllFunctions.COM, System.IO.FileAccess.ReadWrite, 208);
 				Application.DoEvents();
-				DoDownload();
+				bool Downloaded = DoDownload();
 				SerialIO.Close();
+				if (!Downloaded)
+				{
+					this.Close();
+					return false;
+				}
 				label1.Text = "All Cows Downloaded";
 				this.DialogResult = DialogResult.OK;
 				this.Close();

@@ -364,7 +364,7 @@ namespace MK3SLINK
 				//******** We now have a byte that is 3 or less chars good good. No roundings!
 				if(Value.Length > 3)
 				{
-					Value = Value.Remove(3,Value.Length-4).ToString();
+					Value = Value.Remove(3,Value.Length-3).ToString();
 				}
 				// Byte.Parse limits every value to 0-255, so Group, Days and the checksum must fit
 				// in one byte. Anything else throws and is rewrapped below. The parsed value also
@@ -855,7 +855,7 @@ namespace MK3SLINK
 		#endregion
 		#region DoUpload				
 		//******** This Code figures out how to communicate with Control!
-		private void DoUpload()
+		private bool DoUpload()
 		{
 			//******* Initialise the Progress Bar
 			int CowStart=1;
@@ -873,7 +873,7 @@ namespace MK3SLINK
 				//******** Read The Response
 				if(!WaitForCall())
 				{
-					return;
+					return false;
 				}
 				#endregion
 				
@@ -931,7 +931,7 @@ namespace MK3SLINK
 					}
 					else
 					{
-						return;
+						return false;
 					}
 				}
 				#endregion
@@ -942,10 +942,11 @@ namespace MK3SLINK
 					// Exit is checked once per reply, so a cancel takes effect only after the
 					// current read returns.
 					SerialIO.Close();
-					return;
+					return false;
 				}
 				#endregion
 			}
+			return true;
 		}
 		#endregion
 		#region WaitForCall
@@ -1008,9 +1009,15 @@ namespace MK3SLINK
 				//******** Find Meridian Bus Pass out COM port so we can change Directions
 				SerialIO = FindMeridian();
 				//******** Start Coms...
-				DoUpload();
+				bool Uploaded = DoUpload();
 				//******** Close SerialPort
 				SerialIO.Close();
+				//******** A cancel, an aborted read or No after ten errors leaves it unfinished
+				if (!Uploaded)
+				{
+					this.Close();
+					return false;
+				}
 				label1.Text = "All Cows Uploaded";
 				this.DialogResult = DialogResult.OK;
 				this.Close();
@@ -1135,7 +1142,7 @@ namespace MK3SLINK
 		}	
 		#endregion 
 		#region Do Download
-		private void DoDownload()
+		private bool DoDownload()
 		{
 			//******** This Code figures out how to communicate with Control!
 			int Retries=1;
@@ -1149,7 +1156,7 @@ namespace MK3SLINK
 				//******** Read The Response
 				if(!WaitForCall())
 				{
-					return;
+					return false;
 				}
 				#endregion
 				
@@ -1179,7 +1186,7 @@ namespace MK3SLINK
 					//******** Read The Response
 					if(!WaitForCall())
 					{
-						return;
+						return false;
 					}
 					#endregion
 				
@@ -1205,7 +1212,7 @@ namespace MK3SLINK
 				//******** Read The Response
 				if(!WaitForCall(59))
 				{
-					return; 
+					return false;
 				}
 				#endregion
 
@@ -1224,7 +1231,7 @@ namespace MK3SLINK
 						//******** Read The Response
 						if(!WaitForCall())
 						{
-							return; 
+							return false;
 						}
 						#endregion
 					
@@ -1239,7 +1246,9 @@ namespace MK3SLINK
 				}
 			}
 			// This line is reached on Exit or a zero cow number; an aborted read returns earlier.
+			// Only the zero cow number finishes the download.
 			SerialIO.Close();
+			return Retries == 0;
 		}
 		#endregion
 		#region DownloadData
@@ -1253,7 +1262,11 @@ namespace MK3SLINK
 				//******** Find Meridian Bus Pass out COM port so we can change Directions
 				SerialIO = FindMeridian();
 				//******** Start Coms...
-				DoDownload();
+				if (!DoDownload())
+				{
+					this.Close();
+					return false;
+				}
 
 				label1.Text = "All Cows Downloaded";
 				this.DialogResult=DialogResult.OK;

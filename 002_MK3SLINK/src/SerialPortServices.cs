@@ -220,8 +220,8 @@ namespace MK3SLINK
             }
             public uint fAbortOnError
             {
-                get { return (Flags & 0x00002000) >> 13; }
-                set { Flags = (Flags & 0xFFFFDFFF) | (value << 13); }
+                get { return (Flags & 0x00004000) >> 14; }
+                set { Flags = (Flags & 0xFFFFBFFF) | (value << 14); }
             }
 
             public override string ToString()
@@ -468,9 +468,11 @@ namespace MK3SLINK
             if (!InRead)
             {
                 // Pending input is discarded before the handle is released. Output is not purged.
-                // Closing does not reset m_hFile, so Open on the same instance throws afterwards.
+                // The handle is forgotten once closed, so a second Close, or a read or write after
+                // it, can't reach another file that was given the same handle.
                 PurgeComm(m_hFile, PURGE_RXCLEAR | PURGE_RXABORT);
                 CloseHandle(m_hFile);
+                m_hFile = IntPtr.Zero;
             }
             return true;
         }
@@ -502,17 +504,20 @@ namespace MK3SLINK
                 {
                     // Under the timeouts set in Open, a failed read is an error unless it reports
                     // pending I/O (997). Any other error code becomes an IOException.
-                    if (GetLastError() != 997) //ERROR_IO_PENDING)
+                    if (Marshal.GetLastWin32Error() != 997) //ERROR_IO_PENDING)
                     {
                         throw new IOException("Error in Read from Com Port");
                     }
                 }
                 else
                 {
-                    // The event is raised only for a full read. With the 2 ms timeout a short read
-                    // returns true with fewer bytes, and those bytes are dropped without an event.
-                    if (Results == Length)
+                    // With the 2 ms timeout a read can return fewer bytes than asked for: the event
+                    // carries the bytes that came. A read of nothing raises none.
+                    if (Results > 0)
+                    {
+                        Array.Resize(ref Buffer, (int)Results);
                         OnMessage(new MessageEventArgs(Buffer, new byte[1]));
+                    }
                 }
             }
         }
@@ -538,7 +543,7 @@ namespace MK3SLINK
             {
                 if (!WriteFile(m_hFile, pBuf, Length, out Results, null))
                 {
-                    if (GetLastError() != 997) //ERROR_IO_PENDING)
+                    if (Marshal.GetLastWin32Error() != 997) //ERROR_IO_PENDING)
                     {
                         throw new IOException("Error in Write to Com Port");
                     }

@@ -52,6 +52,7 @@ namespace MK3SLINK
                     {
                         PurgeComm(m_hFile, PURGE_RXCLEAR | PURGE_RXABORT);
                         CloseHandle(m_hFile);
+                        m_hFile = IntPtr.Zero;
                         throw new SerialPortServicesAbortException("Read aborted on " + m_sPort);
                     }
                     fixed (byte* pBuf = &Buffer[0])

@@ -423,15 +423,16 @@ namespace MK3SLINK
 
 				Application.DoEvents();
 
-				DoDownload();
+				bool Downloaded = DoDownload();
 
-				// OK is set after the transfer: set during it, it closes the dialog, whose Closing
-				// stops the download.
-				DialogResult = DialogResult.OK;
+				// OK is set after a finished transfer: set during it, it closes the dialog, whose
+				// Closing stops the download. A cancel or an aborted read keeps Cancel.
+				if (Downloaded)
+					DialogResult = DialogResult.OK;
 	 
 				SerialIO.Close();
 				Close();
-				return true;
+				return Downloaded;
 			}
 			catch(Exception e)
 			{
@@ -469,7 +470,7 @@ namespace MK3SLINK
 			return TestSum;
 		}
 
-		private void DoDownload()
+		private bool DoDownload()
 		{
 			int CowTest = 1;
 			// All 105 entries are recreated on each download, so entries missing from the new list
@@ -485,7 +486,7 @@ namespace MK3SLINK
 			{
 				Application.DoEvents();
 				if(WaitForCall() == false)
-					return;
+					return false;
 				if(DllFunctions.SerialIn[1] == 9)
 				{
 					SendByte("210");
@@ -509,7 +510,7 @@ namespace MK3SLINK
 				{
 					Application.DoEvents();
 					if(WaitForCall() == false)
-						return;
+						return false;
 					if(DllFunctions.SerialIn[1] == 9)
 					{
 						SendByte("210");
@@ -524,7 +525,7 @@ namespace MK3SLINK
 
 				// An attention record is 21 bytes; byte 1 equal to 14 marks it as one.
 				if(WaitForCall(21) == false)
-					return;
+					return false;
 				if(DllFunctions.SerialIn[1] == 14)
 					CowTest = AddCow();
 				else
@@ -535,7 +536,7 @@ namespace MK3SLINK
 					{
 						Application.DoEvents();
 						if(WaitForCall() == false)
-							return;
+							return false;
 						if(DllFunctions.SerialIn[1] == 9)
 						{
 							SendByte("210");
@@ -548,6 +549,8 @@ namespace MK3SLINK
 			}
 
 			SerialIO.Close();
+			// Only the end of the list (error 0) finishes the download.
+			return CowTest == 0;
 		}
 
 		// returns the attention list. used for serialisation.
@@ -603,6 +606,8 @@ namespace MK3SLINK
 				SendByte("210");
 				SendByte("3");
 				SendByte("255");
+				// Not 0, so the request loop goes on and asks for the attention again.
+				CowTest = 10000;
 			}
 			return CowTest;
 		}
