@@ -52,17 +52,20 @@ public class MainFormTests
 			AddCow(newCows, "12", "Daisy");
 			AddCow(newCows, "7", "Buttercup");
 			AddCow(newCows, "12", "Again");
+			// A letter in the cow number is dropped.
+			AddCow(newCows, "3o", "Rosie");
 			Ui.Click(newCows, "button1");
 		});
 		Assert.Contains("Warning Cow Already Exists, Please change the Cow Number", ui.Messages);
-		Assert.Equal(2, CowList(main).Items.Count);
+		Assert.Equal(3, CowList(main).Items.Count);
 		Ui.Menu(main, "File", "Save");
 		main.Dispose();
 
 		MainForm again = Herds.Start();
-		Assert.Equal(2, CowList(again).Items.Count);
+		Assert.Equal(3, CowList(again).Items.Count);
 		Assert.Equal("Daisy", CowList(again).Items[0].SubItems[2].Text);
 		Assert.Equal("0012", CowList(again).Items[0].Text);
+		Assert.Equal("0003", CowList(again).Items[2].Text);
 		again.Dispose();
 	}
 
@@ -71,7 +74,7 @@ public class MainFormTests
 	{
 		Cow herd = TwoCows();
 		Cow.Data cow = herd.GetCow(new Cow.Data(7));
-		cow.CalvingDate = DateTime.Today.AddDays(-30).ToShortDateString();
+		cow.CalvingDate = DateTime.Today.AddDays(-1200).ToShortDateString();
 		cow.IP_Feed.InParlourFeed = 4;
 		cow.OOP_Feed.FeedA = 2.5f;
 		cow.OOP_Feed.FeedB = 1.25f;
@@ -93,6 +96,7 @@ public class MainFormTests
 		Ui ui = Ui.Run(() => Ui.Menu(main, "Cows", "Cow Information"), cowInfo =>
 		{
 			Assert.Equal(4m, Ui.Find<NumericUpDown>(cowInfo, "LactIPF").Value);
+			Assert.Equal(999m, Ui.Find<NumericUpDown>(cowInfo, "DaysInMilk").Value);
 			Assert.Equal(1.25m, Ui.Find<NumericUpDown>(cowInfo, "LactOOPFB").Value);
 			Assert.True(Ui.Find<CheckBox>(cowInfo, "checkBox_DRY").Checked);
 			Assert.Equal("23.0", Ui.Find<ListView>(cowInfo, "CurrentRecordingsListView").Items[0].SubItems[1].Text);
@@ -122,6 +126,13 @@ public class MainFormTests
 			Ui.Find<TextBox>(cowInfo, "CowName").Text = "Buttercup II";
 			Ui.Find<CheckBox>(cowInfo, "checkBox_VET").Checked = true;
 			Ui.Find<NumericUpDown>(cowInfo, "LactIPF").Value = 6;
+			// The Milk Yield row (13) sets the yield whichever milking time the combo shows.
+			Ui.Find<TabControl>(cowInfo, "tabControl1").SelectedTab = Ui.Find<TabPage>(cowInfo, "tabPage2");
+			Ui.Find<TabControl>(cowInfo, "tabControl2").SelectedTab = Ui.Find<TabPage>(cowInfo, "tabPage4");
+			Ui.Find<ComboBox>(cowInfo, "comboBox1").SelectedIndex = 1;
+			Ui.Find<ListView>(cowInfo, "listView1").Items[13].Selected = true;
+			Ui.Find<NumericUpDown>(cowInfo, "numericUpDown1").Value = 18.5m;
+			Ui.Click(cowInfo, "button1");
 			TreeView journal = Ui.Find<TreeView>(cowInfo, "treeView1");
 			journal.SelectedNode = journal.Nodes[1];
 			// On the journal's tab the Edit picture lies inside the window, where the user clicks it.
@@ -148,6 +159,7 @@ public class MainFormTests
 		Cow.Data cow = Herds.Of(main).GetCow(new Cow.Data(7));
 		Assert.True(cow.Warnings.Vet && cow.Warnings.Dry);
 		Assert.Equal(6f, cow.IP_Feed.InParlourFeed);
+		Assert.Equal(18.5f, cow.Milk.MilkYield);
 		Assert.Equal("Bull calf", ((Cow.Data.JournalEvent)cow.Journal[0]).Text);
 		Assert.Equal("Calved", ((Cow.Data.JournalEvent)cow.Journal[0]).Title);
 		Assert.Equal("Lame", ((Cow.Data.JournalEvent)cow.Journal[1]).Title);
@@ -203,7 +215,7 @@ public class MainFormTests
 		Herds.Of(main).GetCow(new Cow.Data(12)).Milk.MilkYield = 20;
 		Herds.Of(main).GetCow(new Cow.Data(7)).Milk.MilkYield = 25;
 		Herds.Of(main).GetCow(new Cow.Data(7)).Warnings.Dry = true;
-		Ui.Run(() => Ui.Menu(main, "Cows", "Cow Operations"), cowOp =>
+		Ui ui = Ui.Run(() => Ui.Menu(main, "Cows", "Cow Operations"), cowOp =>
 		{
 			ListView found = Ui.Find<ListView>(cowOp, "listView2");
 			Ui.Find<RadioButton>(cowOp, "GoSearch_AboveMY").Checked = true;
@@ -215,8 +227,15 @@ public class MainFormTests
 			Ui.Click(cowOp, "GoSearchButton");
 			Assert.Equal("0012", found.Items[0].Text);
 			Assert.Equal(1, found.Items.Count);
+			// An empty box finds nothing.
+			Ui.Find<TextBox>(cowOp, "textBox1").Text = "";
+			Ui.Click(cowOp, "GoSearchButton");
+			Ui.Find<RadioButton>(cowOp, "GoSearch_CowNumber").Checked = true;
+			Ui.Find<TextBox>(cowOp, "textBox1").Text = "";
+			Ui.Click(cowOp, "GoSearchButton");
 			cowOp.Close();
 		});
+		Assert.Equal(new string[] {"Could not find any Cows", "Could not find the Entered Cow number"}, ui.Messages);
 		main.Dispose();
 	}
 
@@ -244,6 +263,8 @@ public class MainFormTests
 		herd.CreateCow(12);
 		herd.CreateCow(7);
 		herd.CreateCow(30).Group = 1;
+		herd.Settings.MilkingsPerDAY = 3;
+		float feed = 6f / herd.Settings.FeedPerUnit / herd.Settings.MilkingsPerDAY;
 		Ui.Run(() => new GroupOp(herd.FilterCows(Cow.SearchCol.Group, 1)).ShowDialog(), groupOp =>
 		{
 			Ui.Find<CheckedListBox>(groupOp, "checkedListBox1").SetItemChecked(16, true);
@@ -251,19 +272,29 @@ public class MainFormTests
 			Ui.Find<RadioButton>(groupOp, "radioSetTo").Checked = true;
 			Ui.Find<NumericUpDown>(groupOp, "FeedValue").Value = 6;
 			Ui.Click(groupOp, "button2");
+			foreach (int cow in new int[] {12, 7, 30})
+				Assert.Equal(feed, herd.GetCow(new Cow.Data(cow)).IP_Feed.InParlourFeed);
+			// Then up by 10 percent of each cow's feed.
+			Ui.Find<CheckBox>(groupOp, "checkBox1_ModByPercent").Checked = true;
+			Ui.Find<RadioButton>(groupOp, "radioIncrease").Checked = true;
+			Ui.Find<NumericUpDown>(groupOp, "FeedValue").Value = 10;
+			Ui.Click(groupOp, "button2");
 			groupOp.Close();
 		});
-		float feed = 6f / herd.Settings.FeedPerUnit / herd.Settings.MilkingsPerDAY;
 		foreach (int cow in new int[] {12, 7, 30})
-			Assert.Equal(feed, herd.GetCow(new Cow.Data(cow)).IP_Feed.InParlourFeed);
+			Assert.Equal(feed * 1.1f, herd.GetCow(new Cow.Data(cow)).IP_Feed.InParlourFeed, 2);
 	}
 
 	[Fact]
 	public void EditGroupsChangesAGroupsRations()
 	{
 		MainForm main = StartWithHerd();
-		Ui.Run(() => Ui.Menu(main, "Cows", "Edit Groups"), editGroups =>
+		Ui ui = Ui.Run(DialogResult.Yes, () => Ui.Menu(main, "Cows", "Edit Groups"), editGroups =>
 		{
+			// A change of the split alone is offered for saving when another group is chosen.
+			Ui.Find<ComboBox>(editGroups, "groupSelectionComboBox").SelectedIndex = 4;
+			Ui.Find<CheckBox>(editGroups, "checkBox_IP_OOP_Percentage_Split_Enable").Checked = true;
+			Ui.Find<NumericUpDown>(editGroups, "numericUpDown_IP_OOP_Percentage_Split_Value").Value = 30;
 			Ui.Find<ComboBox>(editGroups, "groupSelectionComboBox").SelectedIndex = 2;
 			Ui.Find<NumericUpDown>(editGroups, "Min0").Value = 3;
 			Ui.Find<NumericUpDown>(editGroups, "Max0").Value = 12;
@@ -271,6 +302,9 @@ public class MainFormTests
 		});
 		Assert.Equal(3f, Herds.Of(main).Settings.GetGroup(2).minFeed);
 		Assert.Equal(12f, Herds.Of(main).Settings.GetGroup(2).maxFeed);
+		Assert.Equal(new string[] {"Do you which to save changes?"}, ui.Messages);
+		Assert.True(Herds.Of(main).Settings.GetGroup(4).EnablePercentageSplit);
+		Assert.Equal(30, Herds.Of(main).Settings.GetGroup(4).PercentageSplit);
 		main.Dispose();
 	}
 
@@ -302,7 +336,9 @@ public class MainFormTests
 			cfg.Write("01,002,009,0000.4,Imported group " + i + "\n");
 		File.WriteAllText(settings, cfg.ToString());
 		string nmr = Path.Combine(dir, "DSMEMBER.DAT");
-		File.WriteAllText(nmr, "HD,240315,x\nS1,0,21,0,x,2,3,x\nC3,Rosie Red,x\nS3,240315,a,b,c,253,x\nS5,950312,x\n");
+		// Two youngstock follow Rosie; their name, yield and calving date are not hers.
+		File.WriteAllText(nmr, "HD,240315,x\nS1,0,21,0,x,2,3,x\nC3,Rosie Red,x\nS3,240315,a,b,c,253,x\nS5,950312,x\n" +
+			"S1,5,22,0,x\nC3,Calf,x\nS3,240315,a,b,c,100,x\nS1,0,23,1,x\nS5,050312,x\n");
 
 		MainForm main = StartWithHerd();
 		Ui.Run(() => Ui.Menu(main, "File", "Import"), import =>
@@ -322,6 +358,18 @@ public class MainFormTests
 		Assert.Equal("COM3", herd.Settings.IP_Comm);
 		Assert.Equal(3, herd.Settings.MilkingsPerDAY);
 		Assert.Equal("Imported group 5", herd.Settings.GetGroup(5).Name);
+
+		// NMR ticked with no file chosen fails the import.
+		string action = null;
+		Ui ui = Ui.Run(() => Ui.Menu(main, "File", "Import"), import =>
+		{
+			Ui.Find<CheckBox>(import, "CheckBox_NMR").Checked = true;
+			Ui.Click(import, "button2");
+			action = Ui.Find<Label>(import, "CurrentAction").Text;
+			import.Close();
+		});
+		Assert.Equal(new string[] {"Error: Could Not Read the File : "}, ui.Messages);
+		Assert.Equal("Import Failed, Click Close to Exit the Wizard", action);
 		main.Dispose();
 	}
 

@@ -479,6 +479,8 @@ namespace Cowculator
 
             Group0.Text = CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].Name;
             CalculateRations0.Checked = CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].CalculateRations;
+            // Set directly too, as CheckedChanged does not fire when the state is unchanged.
+            Man0.Enabled = Min0.Enabled = Max0.Enabled = cRate0.Enabled = CalculateRations0.Checked;
             // These controls keep their default 0 to 100 range. A stored value outside that range
             // makes the Value setter throw.
             Man0.Value = ( decimal )CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].mPlus;
@@ -492,6 +494,8 @@ namespace Cowculator
             // unchanged between groups.
             numericUpDown_IP_OOP_Percentage_Split_Value.Enabled = CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].EnablePercentageSplit;
             numericUpDown_IP_OOP_Percentage_Split_Value.Value = ( decimal )CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].PercentageSplit;
+            // The label too is set directly, as ValueChanged does not fire for an unchanged value.
+            numericUpDown_IP_OOP_Percentage_Split_Value_ValueChanged(sender, e);
             
             // A global MaxFeedAdjust of false locks both controls for every group, whatever the
             // group's own flag says.
@@ -581,11 +585,13 @@ namespace Cowculator
         // 70 %".
         decimal Value = 100 - numericUpDown_IP_OOP_Percentage_Split_Value.Value;
         label_IP_OOP_Percentage_Split_OOP_Value.Text = "% / " + Value.ToString() + " %";
+        HasChanges = true;
         }
 
         private void checkBox_IP_OOP_Percentage_Split_Enable_CheckedChanged(object sender, System.EventArgs e)
         {
         numericUpDown_IP_OOP_Percentage_Split_Value.Enabled = checkBox_IP_OOP_Percentage_Split_Enable.Checked;
+        HasChanges = true;
         }
 
 

@@ -1789,7 +1789,7 @@ namespace Cowculator
 					// A bad stored calving date is replaced in CowInfo as well. This keeps
 					// SaveInfo's comparison from prompting about a change the user did not make.
 					CowInfo.CalvingDate = DateTime.Now.ToShortDateString();
-					CalvingDate.Value = DateTime.Now;
+					CalvingDate.Value = DateTime.Today;
 				}
 				try
 				{
@@ -1946,7 +1946,7 @@ namespace Cowculator
 			try
 			{
 				if (((listView1.SelectedIndices.Count > 0) && (listView1.SelectedIndices[0] >= 0)
-					&& (listView1.SelectedIndices[0] <= 9)) || comboBox1.SelectedIndex != comboBox1.Items.Count - 1)
+					&& (listView1.SelectedIndices[0] <= 9)) || ((listView1.SelectedIndices.Count > 0) && (listView1.SelectedIndices[0] == 13)))
 				{
 					// Milking Recording Selected
 					// OR Milk yield selected
@@ -1962,10 +1962,11 @@ namespace Cowculator
 						CowInfo.Milk.SetMilking(listView1.SelectedIndices[0], float.Parse(numericUpDown1.Value.ToString()),
 							MilkingTime[comboBox1.SelectedIndex]);
 					}
-					else if (comboBox1.SelectedIndex != comboBox1.Items.Count - 1)
+					else if (listView1.SelectedIndices[0] == 13)
 					{
-						// A milk yield edit goes through SetMilking with the MilkYield time. The
-						// record index 0 is passed only to fill the argument.
+						// Row 13 is the Milk Yield row. A milk yield edit goes through SetMilking
+						// with the MilkYield time. The record index 0 is passed only to fill the
+						// argument.
 						CowInfo.Milk.SetMilking(0, float.Parse(numericUpDown1.Value.ToString()), MK3SLINK.Cow.Data.milk.MilkTimes.MilkYield);
 					}
 					CowData.SetCow(CowInfo, "Cow Data Edited on " + DateTime.Now.ToShortDateString());
@@ -2067,8 +2068,8 @@ namespace Cowculator
 			if (a < 0) 
 			{
 				// For example, a calving date 30 days before now sets Days In Milk to 30. A future
-				// date sets it to 0.
-				this.DaysInMilk.Value = DateTime.Now.Subtract(CalvingDate.Value).Days;
+				// date sets it to 0. Like UpdateCowData, it stops at 999.
+				this.DaysInMilk.Value = Math.Min(DateTime.Now.Subtract(CalvingDate.Value).Days, 999);
 			}
 			else
 			{

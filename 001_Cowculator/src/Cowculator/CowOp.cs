@@ -342,10 +342,13 @@ namespace Cowculator
 			Cursor.Current = Cursors.WaitCursor;
 			if (this.GoSearch_CowNumber.Checked == true)
 			{
-				int location;
+				int location, Number;
+				// A box with no number in it matches no cow.
+				if (!Int32.TryParse(this.textBox1.Text, out Number))
+					Number = -1;
 				for (location = 0; location < CowData.NumCows(); location++)
 				{
-					if (CowData.GetCow(location).Cow.Equals(Int32.Parse(this.textBox1.Text.ToString())))
+					if (CowData.GetCow(location).Cow.Equals(Number))
 					{
 						TempCowData = CowData.GetCow(location);
 						break;
@@ -393,7 +396,11 @@ namespace Cowculator
 			{
 				this.label3.Text = "Cows with Yields Above "+this.textBox1.Text;
 				this.listView2.Items.Clear();
-				Filter = CowData.FilterCows(Cow.SearchCol.AboveMilkYield, float.Parse(this.textBox1.Text));
+				// A box with no number in it (empty, or a lone point) finds no cows.
+				float Yield;
+				if (!float.TryParse(this.textBox1.Text, out Yield))
+					Yield = float.NaN;
+				Filter = CowData.FilterCows(Cow.SearchCol.AboveMilkYield, Yield);
 				for (int loop = 0; loop < Filter.NumCows(); loop++)
 				{
 					if (this.checkBox_IncDryCows.Checked == true || ((this.checkBox_IncDryCows.Checked == false) && (Filter.GetCow(loop).Warnings.Dry == false)))
@@ -408,7 +415,10 @@ namespace Cowculator
 			{
 				this.label3.Text = "Cows with Yields Below "+this.textBox1.Text;
 				this.listView2.Items.Clear();
-				Filter = CowData.FilterCows(Cow.SearchCol.BelowMilkYield, float.Parse(this.textBox1.Text));
+				float Yield;
+				if (!float.TryParse(this.textBox1.Text, out Yield))
+					Yield = float.NaN;
+				Filter = CowData.FilterCows(Cow.SearchCol.BelowMilkYield, Yield);
 				for (int loop = 0; loop < Filter.NumCows(); loop++)
 				{
 					if (this.checkBox_IncDryCows.Checked == true || ((this.checkBox_IncDryCows.Checked == false) && (Filter.GetCow(loop).Warnings.Dry == false)))

@@ -531,7 +531,17 @@ namespace Cowculator
             // Lets the label repaint before the read_nmr call blocks the UI thread.
             Application.DoEvents();
             this.CurrentAction.Text = "Reading DSMEMBER.DAT";
-            this.read_nmr();
+            try
+            {
+                this.read_nmr();
+            }
+            catch
+            {
+                // No file chosen, a file that can't be opened, or a field that can't be read.
+                MessageBox.Show("Error: Could Not Read the File : " + this.ComboBox_NMR.Text, "TELLETIA Cowculator");
+                this.Cursor = Cursors.Arrow;
+                return false;
+            }
             this.Cursor = Cursors.Arrow;
             return true;
         }
@@ -705,8 +715,8 @@ namespace Cowculator
                 string str = this.readbytes(tfp);
                 // C1 and S1 set the current number (num) and the value in num2. C2 and S1 then set
                 // num3. A cow is created only when both num2 and num3 are zero. Otherwise the
-                // number is reported as youngstock. Later C3, S3 and S5 lines fill in whatever cow
-                // was last created.
+                // number is reported as youngstock. Later C3, S3 and S5 lines fill in the cow last
+                // created, and are skipped after youngstock.
                 if (str == "C1")
                 {
                     this.readbytes(tfp);
@@ -733,7 +743,7 @@ namespace Cowculator
                 }
                 else if (str == "C3")
                 {
-                    if (num3 == 0)
+                    if ((num3 == 0) && (num2 == 0))
                     {
                         data.Name = this.readbytes(tfp);
                     }
@@ -773,16 +783,16 @@ namespace Cowculator
                         this.readbytes(tfp);
                         this.readbytes(tfp);
                         this.readbytes(tfp);
-                        if (num3 == 0)
+                        if ((num3 == 0) && (num2 == 0))
                         {
                             // The stored yield is the file value divided by 10, so a field of
                             // "253" is stored as 25.3.
                             data.Milk.MilkYield = float.Parse(this.readbytes(tfp)) / 10f;
-                            CurrentAction.Text = CurrentAction.Text + " " + ((float)(data.Milk.MilkYield / 10f)).ToString("0000.0");
+                            CurrentAction.Text = CurrentAction.Text + " " + data.Milk.MilkYield.ToString("0000.0");
                         }
                     }
                 }
-                else if ((str == "S5") && ((num5 == 0) && (num2 == 0)))
+                else if ((str == "S5") && ((num5 == 0) && (num2 == 0) && (num3 == 0)))
                 {
                     // The date field is read as two-digit year, month, day. A year above 80 gets
                     // "19" and any other gets "20": "950312" becomes "12/03/1995" and "050312"

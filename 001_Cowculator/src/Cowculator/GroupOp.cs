@@ -742,13 +742,14 @@ namespace Cowculator
 				} else
 				if ((cmd & AddSubSet.Percent) == AddSubSet.Percent)
 				{
+					// A percentage of the cow's own feed, e.g. 10 adds a tenth of it.
 					if ((cmd & AddSubSet.Add) == AddSubSet.Add)
 					{
-						d.IP_Feed.InParlourFeed += ((d.IP_Feed.InParlourFeed/CowData.Settings.FeedPerUnit/CowData.Settings.MilkingsPerDAY)/100*(float.Parse(Value)/CowData.Settings.FeedPerUnit/CowData.Settings.MilkingsPerDAY));
+						d.IP_Feed.InParlourFeed += (d.IP_Feed.InParlourFeed/100*float.Parse(Value));
 					} else if ((cmd & AddSubSet.Subtract) == AddSubSet.Subtract) {
-						d.IP_Feed.InParlourFeed -= ((d.IP_Feed.InParlourFeed/CowData.Settings.FeedPerUnit/CowData.Settings.MilkingsPerDAY)/100*(float.Parse(Value)/CowData.Settings.FeedPerUnit/CowData.Settings.MilkingsPerDAY));
+						d.IP_Feed.InParlourFeed -= (d.IP_Feed.InParlourFeed/100*float.Parse(Value));
 					} else if ((cmd & AddSubSet.Set) == AddSubSet.Set) {
-						d.IP_Feed.InParlourFeed = ((d.IP_Feed.InParlourFeed/CowData.Settings.FeedPerUnit/CowData.Settings.MilkingsPerDAY)/100*(float.Parse(Value)/CowData.Settings.FeedPerUnit/CowData.Settings.MilkingsPerDAY));
+						d.IP_Feed.InParlourFeed = (d.IP_Feed.InParlourFeed/100*float.Parse(Value));
 					}
 				}
 				// Rounds to two decimals through text before clamping, e.g. 1.236 becomes 1.24.

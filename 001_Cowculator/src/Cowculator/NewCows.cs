@@ -231,6 +231,8 @@ public class NewCows : System.Windows.Forms.Form {
 			this.CowNum.Name = "CowNum";
 			this.CowNum.Size = new System.Drawing.Size(144, 21);
 			this.CowNum.TabIndex = 101;
+			this.CowNum.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.CowNum_KeyPress);
+			this.CowNum.TextChanged += new System.EventHandler(this.CowNum_TextChanged);
 			// 
 			// label19
 			// 
@@ -848,8 +850,9 @@ public class NewCows : System.Windows.Forms.Form {
 			RawData.Date = DateTime.Now.ToShortDateString();
 			CowData.SetCow(RawData,"Cow created on " + DateTime.Now.ToShortDateString());
 
-			// End of the stuff to Add
-			CowNum.SelectedIndex = 0;
+			// End of the stuff to Add; the list is empty once its last number is used.
+			if (CowNum.Items.Count > 0)
+				CowNum.SelectedIndex = 0;
 			// Clearing restores the designer defaults; the reset tag code of sixteen zeros still
 			// passes the length check.
 			if(KeepVal.Checked == false)

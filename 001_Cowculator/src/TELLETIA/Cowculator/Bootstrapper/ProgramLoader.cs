@@ -202,9 +202,8 @@ namespace TELLETIA.Cowculator.Bootstrapper
                     }
                     else if (arguments[2] == "-win")
                     {
-                        // The extension check is case-sensitive, so ".CCF" falls through to the
-                        // unknown-file-type branch.
-                        if (Path.GetExtension(arguments[3]) == ".ccf")
+                        // The extension check ignores case, so ".CCF" is a data file too.
+                        if (Path.GetExtension(arguments[3]).ToLower() == ".ccf")
                         {
                             iAnimalCollection = cowData.LoadFromSerialization(arguments[3]);
                             string lactationFilePath = Path.Combine(Path.GetDirectoryName(arguments[3]), Paths.GetFolderPath(Paths.FolderPaths.LactationDataFileName));
@@ -224,7 +223,7 @@ namespace TELLETIA.Cowculator.Bootstrapper
 
                             InitialiseOtherCollections();
                         }
-                        else if (Path.GetExtension(arguments[3]) == ".ccfz")
+                        else if (Path.GetExtension(arguments[3]).ToLower() == ".ccfz")
                         {
                             // A backup package loads its own tasks and settings from the package
                             // path; elsewhere this marks IsBackupPackage, which stops the
@@ -312,6 +311,7 @@ namespace TELLETIA.Cowculator.Bootstrapper
 
                             BackupDataRequiredForm loadBackup = new BackupDataRequiredForm();
                             DialogResult userRequestedOption = loadBackup.ShowDialog();
+                            loadBackup.Dispose();
 
                             // show the splash form against
                             splashScreen.Invoke(new MethodInvoker(this.splashScreen.Show));
