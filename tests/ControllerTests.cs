@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Reflection;
 using Cowculator;
 using TELLETIA.Cowculator.MK4LINK;
@@ -215,10 +218,69 @@ public class ControllerTests : IClassFixture<MeridianBus>
 	[Fact]
 	public void AnMK4DownloadWithNothingOnPort23EndsWithTheConnectionError()
 	{
-		ConnectionControl mk4 = new ConnectionControl(Micro.SerialDirections.Get, new Cow());
+		// Twice: the first attempt lets go of the port it listens on for the Micro.
+		for (int attempt = 0; attempt < 2; attempt++)
+		{
+			ConnectionControl mk4 = new ConnectionControl(Micro.SerialDirections.Get, new Cow());
+			Ui ui = Ui.Run(() => mk4.ShowDialog(), form => Ui.Click(form, "MicroUploadButton"));
+			Assert.Equal("Error: Could not connect to the Micro Marque 4.", ui.Messages[ui.Messages.Count - 1]);
+			Assert.Equal(DialogResult.Cancel, mk4.DialogResult);
+		}
+	}
+
+	// A Micro Marque 4 on port 23 that answers each line it is sent with the next reply, and hangs
+	// up after a reply without a line end or when none is left.
+	static TcpListener MK4Replying(params string[] replies)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 23);
+		listener.Start();
+		System.Threading.Thread device = new System.Threading.Thread(() =>
+		{
+			int next = 0;
+			try
+			{
+				while (true)
+					using (TcpClient pc = listener.AcceptTcpClient())
+					{
+						StreamReader lines = new StreamReader(pc.GetStream());
+						while (next < replies.Length && lines.ReadLine() != null)
+						{
+							byte[] reply = Encoding.ASCII.GetBytes(replies[next++]);
+							pc.GetStream().Write(reply, 0, reply.Length);
+							if (!replies[next - 1].EndsWith("\r\n"))
+								break;
+						}
+					}
+			}
+			catch (SocketException)
+			{
+			}
+		});
+		device.IsBackground = true;
+		device.Start();
+		return listener;
+	}
+
+	static void TransferEndsWith(string message, Micro.SerialDirections direction, params string[] replies)
+	{
+		TcpListener device = MK4Replying(replies);
+		Cow herd = new Cow();
+		herd.CreateCow(12);
+		ConnectionControl mk4 = new ConnectionControl(direction, herd);
 		Ui ui = Ui.Run(() => mk4.ShowDialog(), form => Ui.Click(form, "MicroUploadButton"));
-		Assert.StartsWith("Error: Could not connect to the Micro Marque 4.", ui.Messages[ui.Messages.Count - 1]);
+		device.Stop();
+		Assert.StartsWith(message, ui.Messages[ui.Messages.Count - 1]);
 		Assert.Equal(DialogResult.Cancel, mk4.DialogResult);
+	}
+
+	[Fact]
+	public void AnMK4ThatHangsUpOrLeavesOutACowsFeedEndsTheTransferWithAnError()
+	{
+		// Hangs up in the middle of its list of cows, and again when asked once more.
+		TransferEndsWith("Error: Could not download the cows from the Micro Marque 4.", Micro.SerialDirections.Get, "12#", "12#");
+		TransferEndsWith("Error: Could not download the cows from the Micro Marque 4.", Micro.SerialDirections.Get, "12#\r\n", "#TELLETIA CowData File#Group=1#END#\r\n");
+		// Takes each cow and hangs up without an answer.
+		TransferEndsWith("Error: Could not send cow 0012 to the Micro Marque 4.", Micro.SerialDirections.Send);
 	}
 
 	// Clicks the dialog's button, and Cancel as soon as its label starts with the given text.

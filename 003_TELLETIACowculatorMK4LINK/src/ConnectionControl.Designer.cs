@@ -130,6 +130,9 @@ namespace TELLETIA.Cowculator.MK4LINK
 				while (true)
 				{
 					size = this.tcpSocket.Receive(bytes);
+					// No bytes means the Micro closed the connection: a failed receive.
+					if (size == 0)
+						throw new SocketException((int)SocketError.ConnectionReset);
 					String data = Encoding.ASCII.GetString(bytes, 0, size);
 					while (true)
 					{
@@ -162,9 +165,10 @@ namespace TELLETIA.Cowculator.MK4LINK
 		{
 			if (!Connect(new IPEndPoint(IPAddress.Loopback, 23)))
 			{
+				Socket udpSocket = null;
 				try
 				{
-					Socket udpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+					udpSocket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 					EndPoint ep = new IPEndPoint(IPAddress.Any, 12112);
 					udpSocket.Bind(ep);
 					udpSocket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, 3000);
@@ -173,7 +177,15 @@ namespace TELLETIA.Cowculator.MK4LINK
 					int tries = 3;
 					while (tries-- > 0)
 					{
-						udpSocket.ReceiveFrom(data, SocketFlags.None, ref ep);
+						try
+						{
+							udpSocket.ReceiveFrom(data, SocketFlags.None, ref ep);
+						}
+						catch (SocketException)
+						{
+							// No broadcast within the timeout: the next try waits again.
+							continue;
+						}
 						if (Encoding.ASCII.GetString(data).IndexOf("TELLETIA Micro Marque 4 Ready") >= 0)
 						{
 							Boolean connected = Connect(new IPEndPoint(((IPEndPoint)ep).Address, 23));
@@ -189,6 +201,9 @@ namespace TELLETIA.Cowculator.MK4LINK
 				}
 				catch (Exception ex)
 				{
+					// The port is let go, so the next attempt can bind it again.
+					if (udpSocket != null)
+						udpSocket.Close();
 					MessageBox.Show("Error: Could not connect to the Micro Marque 4.\r\n\r\nError is as follows: "+ex.ToString(), "TELLETIA Cowculator 2006");
 					return false;
 				}
@@ -210,6 +225,9 @@ namespace TELLETIA.Cowculator.MK4LINK
 				this.iIpAddress = ipAddress;
 				this.iPort = Port;
 				address = new IPEndPoint(IPAddress.Parse(ipAddress), Port);
+				// The connection it replaces is closed first.
+				if (tcpSocket != null)
+					tcpSocket.Close();
 				tcpSocket = new Socket(address.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 				tcpSocket.Connect(address);
 				if (!this.tcpSocket.Connected)
@@ -220,6 +238,8 @@ namespace TELLETIA.Cowculator.MK4LINK
 			}
 			catch (Exception exc)
 			{
+				if (tcpSocket != null)
+					tcpSocket.Close();
 				MessageBox.Show(exc.ToString());
 				return false;
 			}
@@ -232,6 +252,9 @@ namespace TELLETIA.Cowculator.MK4LINK
 				this.iIpAddress = ipAddress.Address.ToString();
 				this.iPort = ipAddress.Port;
 				address = ipAddress;
+				// The connection it replaces is closed first.
+				if (tcpSocket != null)
+					tcpSocket.Close();
 				tcpSocket = new Socket(address.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
 				tcpSocket.Connect(address);
 				if (!this.tcpSocket.Connected)
@@ -242,6 +265,8 @@ namespace TELLETIA.Cowculator.MK4LINK
 			}
 			catch (Exception exc)
 			{
+				if (tcpSocket != null)
+					tcpSocket.Close();
 				MessageBox.Show(exc.ToString());
 				return false;
 			}
@@ -335,68 +360,84 @@ namespace TELLETIA.Cowculator.MK4LINK
 				return;
 			}
 
-			this.label1.Text = "Getting Cow List...";
-			Send("GETCOWS");
-			String CowDataString = this.Receive();
-			if (CowDataString.Length == 0)
+			try
 			{
+				this.label1.Text = "Getting Cow List...";
 				Send("GETCOWS");
-				CowDataString = this.Receive();
+				String CowDataString = this.Receive();
+				if (CowDataString.Length == 0)
+				{
+					Send("GETCOWS");
+					CowDataString = this.Receive();
+				}
+
+				// Still nothing: the Micro sent no cow list (an empty herd is an empty line).
+				if (CowDataString.Length == 0)
+					throw new Exception("The Micro Marque 4 did not send its list of cows.");
+
+				CowDataString = CowDataString.Replace("\r\n", "");
+
+	            string[] Cows = CowDataString.Split('#');
+			    this.progressBar1.Minimum = 0;
+				this.progressBar1.Maximum = Cows.Length;
+				this.progressBar1.Value = 0;
+				this.progressBar1.Step = 1;
+
+				foreach (string CowID in Cows)
+				{
+	                if (!CowID.Equals(""))
+	                {
+	                    string[] CowFields = CowID.Split(',');
+
+	                    this.label1.Text = "Downloading Cow " + CowFields[0] + "...";
+	                    Application.DoEvents();
+
+	                    Send("GETCOW " + CowFields[0]);
+	                    String sCowDataString = this.Receive();
+	                    if (sCowDataString.Length == 0)
+	                    {
+	                        Send("GETCOW " + CowFields[0]);
+	                        sCowDataString = this.Receive();
+	                    }
+	                    MK3SLINK.Cow.Data NewCowData = this.CowData.CreateCow(int.Parse(CowFields[0]));
+
+	                    string[] newScripts = sCowDataString.Split('#');
+	                    string mk4recs = this.FindSetting(newScripts, "MilkRecordings");
+	                    NewCowData.mk4Recordings = MK3SLINK.MK4MilkRecording.Parse(mk4recs);
+	                    NewCowData.IP_Feed.InParlourFeed = float.Parse(this.FindSetting(newScripts, "InParlourFeed"));
+	                    NewCowData.IP_Feed.TotalInParlourFeed = float.Parse(this.FindSetting(newScripts, "TotalInParlourFeed"));
+	                    NewCowData.Milk.TotalMilkYield = NewCowData.mk4Recordings.LactationTotal;
+
+	                    bool[] ForWarnings =
+					    {
+						    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisBackLeft")),
+						    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisBackRight")),
+						    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisFrontLeft")),
+						    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisFrontRight"))
+					    };
+	                    NewCowData.Warnings.Mas = (ForWarnings[0] || ForWarnings[1] || ForWarnings[2] || ForWarnings[3]);
+
+	                    NewCowData.Warnings.Slow = this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "SortFirstLeft"));
+	                    NewCowData.Warnings.Test = this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "SortFirstRight"));
+	                    NewCowData.Warnings.Vet = this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "VeterinaryAttention"));
+	                    NewCowData.Group = int.Parse(this.FindSetting(newScripts, "Group"));
+	                    NewCowData.TagCode = this.FindSetting(newScripts, "TagCode");
+	                    NewCowData.Name = this.FindSetting(newScripts, "Name");
+	                    NewCowData.CalvingDate = this.FindSetting(newScripts, "CalvingDate");
+	                    NewCowData.Milk.Lactation = int.Parse(this.FindSetting(newScripts, "LactationNumber"));
+	                }
+					this.progressBar1.PerformStep();
+					Application.DoEvents();
+				}
 			}
-
-			CowDataString = CowDataString.Replace("\r\n", "");
-
-            string[] Cows = CowDataString.Split('#');
-		    this.progressBar1.Minimum = 0;
-			this.progressBar1.Maximum = Cows.Length;
-			this.progressBar1.Value = 0;
-			this.progressBar1.Step = 1;
-
-			foreach (string CowID in Cows)
+			catch (Exception exc)
 			{
-                if (!CowID.Equals(""))
-                {
-                    string[] CowFields = CowID.Split(',');
-
-                    this.label1.Text = "Downloading Cow " + CowFields[0] + "...";
-                    Application.DoEvents();
-
-                    Send("GETCOW " + CowFields[0]);
-                    String sCowDataString = this.Receive();
-                    if (sCowDataString.Length == 0)
-                    {
-                        Send("GETCOW " + CowFields[0]);
-                        sCowDataString = this.Receive();
-                    }
-                    MK3SLINK.Cow.Data NewCowData = this.CowData.CreateCow(int.Parse(CowFields[0]));
-
-                    string[] newScripts = sCowDataString.Split('#');
-                    string mk4recs = this.FindSetting(newScripts, "MilkRecordings");
-                    NewCowData.mk4Recordings = MK3SLINK.MK4MilkRecording.Parse(mk4recs);
-                    NewCowData.IP_Feed.InParlourFeed = float.Parse(this.FindSetting(newScripts, "InParlourFeed"));
-                    NewCowData.IP_Feed.TotalInParlourFeed = float.Parse(this.FindSetting(newScripts, "TotalInParlourFeed"));
-                    NewCowData.Milk.TotalMilkYield = NewCowData.mk4Recordings.LactationTotal;
-
-                    bool[] ForWarnings =
-				    {
-					    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisBackLeft")),
-					    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisBackRight")),
-					    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisFrontLeft")),
-					    this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "MastitisFrontRight"))
-				    };
-                    NewCowData.Warnings.Mas = (ForWarnings[0] || ForWarnings[1] || ForWarnings[2] || ForWarnings[3]);
-
-                    NewCowData.Warnings.Slow = this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "SortFirstLeft"));
-                    NewCowData.Warnings.Test = this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "SortFirstRight"));
-                    NewCowData.Warnings.Vet = this.ConvertMicroMK4FlagToBoolean(this.FindSetting(newScripts, "VeterinaryAttention"));
-                    NewCowData.Group = int.Parse(this.FindSetting(newScripts, "Group"));
-                    NewCowData.TagCode = this.FindSetting(newScripts, "TagCode");
-                    NewCowData.Name = this.FindSetting(newScripts, "Name");
-                    NewCowData.CalvingDate = this.FindSetting(newScripts, "CalvingDate");
-                    NewCowData.Milk.Lactation = int.Parse(this.FindSetting(newScripts, "LactationNumber"));
-                }
-				this.progressBar1.PerformStep();
-				Application.DoEvents();
+				// A missing answer or a cow record without its settings ends the download.
+				MessageBox.Show("Error: Could not download the cows from the Micro Marque 4.\r\n\r\nError is as follows: " + exc.Message, "TELLETIA Cowculator 2006");
+				this.Disconnect();
+				this.DialogResult = DialogResult.Cancel;
+				this.Close();
+				return;
 			}
 			MessageBox.Show("Download Complete");
 			this.Disconnect();
@@ -450,7 +491,15 @@ namespace TELLETIA.Cowculator.MK4LINK
 					"#END\r\n";
 
 				this.Send(SendString);
-				this.Receive();
+				// No answer, even after a reconnect, means the cow was not taken: the upload fails.
+				if (this.Receive().Length == 0)
+				{
+					MessageBox.Show("Error: Could not send cow " + EachCowData.Cow.ToString("0000") + " to the Micro Marque 4.", "TELLETIA Cowculator 2006");
+					this.Disconnect();
+					this.DialogResult = DialogResult.Cancel;
+					this.Close();
+					return;
+				}
 				this.progressBar1.PerformStep();
 				Application.DoEvents();
 			}

@@ -1880,9 +1880,10 @@ namespace Cowculator
 		{
 			// The text moves against the scroll bar values. Its top edge is at 64, just below the
 			// 64 pixel high header panel5.
-			e.Graphics.DrawString(JournalText, new Font("Arial", 8.25F), 
-				new SolidBrush(Color.Black),
-				5-hScrollBar1.Value, 64-vScrollBar1.Value);
+			using (Font JournalFont = new Font("Arial", 8.25F))
+				e.Graphics.DrawString(JournalText, JournalFont, 
+					Brushes.Black,
+					5-hScrollBar1.Value, 64-vScrollBar1.Value);
 		}
 
 		private void vScrollBar1_ValueChanged(object sender, System.EventArgs e)
@@ -1903,9 +1904,10 @@ namespace Cowculator
 			// Node 0 has no journal entry. Other nodes map to Journal[Index - 1].
 			if (e.Node.Index != 0)
 			{
+				JournalText = ((MK3SLINK.Cow.Data.JournalEvent)(CowInfo.Journal[e.Node.Index - 1])).Text;
+				// The scroll range follows the text just chosen.
 				vScrollBar1.Maximum = (JournalText.Length * 15);
 				hScrollBar1.Maximum = (JournalText.Length * 15);
-				JournalText = ((MK3SLINK.Cow.Data.JournalEvent)(CowInfo.Journal[e.Node.Index - 1])).Text;
 				JournalTitle = ((MK3SLINK.Cow.Data.JournalEvent)(CowInfo.Journal[e.Node.Index - 1])).Date + " : " +
 					((MK3SLINK.Cow.Data.JournalEvent)(CowInfo.Journal[e.Node.Index - 1])).Title;
 				panel3.Invalidate();
@@ -1994,12 +1996,17 @@ namespace Cowculator
 		{
 			// This draws the header strip: the first image list icon, the title, a rule, and the
 			// selected entry title below the rule.
-			e.Graphics.DrawImage(imageList1.Images[0], 5, 5, 32, 32);
-			e.Graphics.DrawString("TELLETIA Cowculator Cow Journal", new Font("Arial", 14F),
-				new SolidBrush(Color.Black), 50, 5);
-			e.Graphics.DrawLine(new Pen(new SolidBrush(Color.Black), (float)2), 5, 40, 300, 40);
-			e.Graphics.DrawString(JournalTitle, new Font("Arial", 10.25F),
-				new SolidBrush(Color.Black), 5, 44);
+			// The fonts and the pen are released after each paint; the brush is the stock black one.
+			using (Font TitleFont = new Font("Arial", 14F), EntryFont = new Font("Arial", 10.25F))
+			using (Pen RulePen = new Pen(Brushes.Black, (float)2))
+			{
+				e.Graphics.DrawImage(imageList1.Images[0], 5, 5, 32, 32);
+				e.Graphics.DrawString("TELLETIA Cowculator Cow Journal", TitleFont,
+					Brushes.Black, 50, 5);
+				e.Graphics.DrawLine(RulePen, 5, 40, 300, 40);
+				e.Graphics.DrawString(JournalTitle, EntryFont,
+					Brushes.Black, 5, 44);
+			}
 		}
 
 		private void listView1_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -2194,8 +2201,9 @@ namespace Cowculator
 			{
 				// The existing pane is resized to the panel. The next paint builds a new pane
 				// anyway.
-				this.milkRecordingsPane.ReSize(this.panel2.CreateGraphics(),
-					this.panel2.ClientRectangle);
+				using (Graphics PanelGraphics = this.panel2.CreateGraphics())
+					this.milkRecordingsPane.ReSize(PanelGraphics,
+						this.panel2.ClientRectangle);
 			}
 		}
 
