@@ -120,7 +120,6 @@ namespace TELLETIA.Cowculator.MK4LINK
 
 		public string Receive()
 		{
-			string str2;
 			try
 			{
 				StringBuilder lrtn = new StringBuilder();
@@ -140,8 +139,7 @@ namespace TELLETIA.Cowculator.MK4LINK
 						if (indexEnd >= 0)
 						{
 							lrtn = lrtn.Append(data, 0, (indexEnd + 2));
-							string str = lrtn.ToString();
-							return str;
+							return lrtn.ToString();
 						}
 						else
 						{
@@ -155,10 +153,8 @@ namespace TELLETIA.Cowculator.MK4LINK
 			catch
 			{
 				this.Connect(iIpAddress, iPort);
-				string str = "";
-				str2 = str;
+				return "";
 			}
-			return str2;
 		}
 
 		public bool Connect()
@@ -297,11 +293,11 @@ namespace TELLETIA.Cowculator.MK4LINK
 
 		private string FindSetting(string[] SettingsString, string Setting)
 		{
-			foreach (string scritp in SettingsString)
+			foreach (string script in SettingsString)
 			{
-				if (scritp.StartsWith(Setting))
+				if (script.StartsWith(Setting))
 				{
-					return scritp.Split('=')[1];
+					return script.Split('=')[1];
 				}
 			}
 			return "";
