@@ -70,18 +70,18 @@ namespace MK3SLINK
 			{
 				// GroupNum must be 0 to 15, the size of Groups. An entry may be null if Groups was
 				// replaced from outside.
-				return (MK3SLINK.Cow.settings.groups)Groups[GroupNum];
+				return Groups[GroupNum];
 			}
 
 			/// <summary>
 			/// Method used to add a Group to Groups Array
 			/// </summary>
 			/// <param name="GroupNum"></param>
-			/// <param name="GroupIFR"></param>
-			public void SetGroup( int GroupNum, MK3SLINK.Cow.settings.groups GroupIFR )
+			/// <param name="Group"></param>
+			public void SetGroup( int GroupNum, MK3SLINK.Cow.settings.groups Group )
 			{
 				// Replaces the slot. The same 0 to 15 index range applies.
-				Groups[GroupNum] = (MK3SLINK.Cow.settings.groups)GroupIFR;
+				Groups[GroupNum] = Group;
 			}
 
 			/// <summary>
@@ -868,7 +868,7 @@ namespace MK3SLINK
 					{
 						if ( IsInSearch( (MK3SLINK.Cow.Data) Cows[i], Ident, Value ) )
 						{
-							FilteredCows.Add( (MK3SLINK.Cow.Data) Cows[i] );
+							FilteredCows.Add( Cows[i] );
 						}
 					}
 					catch( Exception er )
@@ -1595,7 +1595,7 @@ namespace MK3SLINK
 			{
 				// Average is VisitLength / Visits. Example: 30 over 4 visits gives 7.5. If the
 				// result cannot be parsed back, Average is set to 0.
-				CowInfo.OOP_Feed.Average = float.Parse ( ( (float) CowInfo.OOP_Feed.VisitLength / (float) CowInfo.OOP_Feed.Visits ).ToString() );
+				CowInfo.OOP_Feed.Average = float.Parse ( ( CowInfo.OOP_Feed.VisitLength / CowInfo.OOP_Feed.Visits ).ToString() );
 			}
 			catch
 			{

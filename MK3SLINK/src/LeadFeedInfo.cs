@@ -155,7 +155,7 @@ namespace MK3SLINK
 		{
 			decimal tmp = units;
 			tmp *= (decimal) FeedPerUnit;
-			tmp *= (decimal) MilkingsPerDay;
+			tmp *= MilkingsPerDay;
 			return tmp;
 		}
 
@@ -179,7 +179,7 @@ namespace MK3SLINK
 		public static byte To_Units_Per_Milking(int MilkingsPerDay,
 			float FeedPerUnit, float Kgs)
 		{
-			float tmp = Kgs / FeedPerUnit / (float) MilkingsPerDay;
+			float tmp = Kgs / FeedPerUnit / MilkingsPerDay;
 			return Convert.ToByte(tmp);
 		}
 

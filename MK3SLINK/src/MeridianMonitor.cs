@@ -189,7 +189,7 @@ namespace MK3SLINK
 				Application.DoEvents();
 				try
 				{
-					tPort.GetPacket((byte)3, 1000);
+					tPort.GetPacket(3, 1000);
 					this.statusBar1.Text="Meridian bus found on COM"+
 						port.ToString()+":";
 					if(MessageBox.Show("Meridian Bus found on COM"+port.ToString()+

@@ -288,7 +288,7 @@ namespace MK3SLINK
 			{
 				// Each byte adds only its low 7 bits, and since ChkSum is a byte the sum wraps at
 				// 256.
-				DllFunctions.ChkSum += (byte) ((int)SerialOut[i] & 127);
+				DllFunctions.ChkSum += (byte) (SerialOut[i] & 127);
 			}
 			SerialIO.Write(SerialOut,0,(uint)Value.Length);
 		}

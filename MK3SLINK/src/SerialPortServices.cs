@@ -87,10 +87,10 @@ namespace MK3SLINK
         const uint SETBREAK = 8;
         const uint CLRBREAK = 9;
 
-        const uint MS_CTS_ON = ((uint)0x0010);
-        const uint MS_DSR_ON = ((uint)0x0020);
-        const uint MS_RING_ON = ((uint)0x0040);
-        const uint MS_RLSD_ON = ((uint)0x0080);
+        const uint MS_CTS_ON = 0x0010;
+        const uint MS_DSR_ON = 0x0020;
+        const uint MS_RING_ON = 0x0040;
+        const uint MS_RLSD_ON = 0x0080;
 
         const uint FILE_FLAG_OVERLAPPED = 0x40000000;
         const uint OPEN_EXISTING = 3;
@@ -423,7 +423,7 @@ namespace MK3SLINK
             // Share mode 0 opens the port exclusively, so a second open of the same port fails
             // here. The overlapped flag is not passed, so ReadFile and WriteFile below run
             // synchronously.
-            m_hFile = CreateFile(port, (uint)((m_bRead ? GENERIC_READ : 0) | (m_bWrite ? GENERIC_WRITE : 0)), 0, 0, OPEN_EXISTING, 0, 0);
+            m_hFile = CreateFile(port, (m_bRead ? GENERIC_READ : 0) | (m_bWrite ? GENERIC_WRITE : 0), 0, 0, OPEN_EXISTING, 0, 0);
 
             // INVALID_HANDLE_VALUE is -1, so the handle is compared as a signed int. The field is
             // reset to Zero so that a later Open is not refused as already opened.
@@ -503,8 +503,8 @@ namespace MK3SLINK
                 if (!ReadFile(m_hFile, pBuf, Length, out Results, null))
                 {
                     // Under the timeouts set in Open, a failed read is an error unless it reports
-                    // pending I/O (997). Any other error code becomes an IOException.
-                    if (Marshal.GetLastWin32Error() != 997) //ERROR_IO_PENDING)
+                    // pending I/O. Any other error code becomes an IOException.
+                    if (Marshal.GetLastWin32Error() != ERROR_IO_PENDING)
                     {
                         throw new IOException("Error in Read from Com Port");
                     }
@@ -543,7 +543,7 @@ namespace MK3SLINK
             {
                 if (!WriteFile(m_hFile, pBuf, Length, out Results, null))
                 {
-                    if (Marshal.GetLastWin32Error() != 997) //ERROR_IO_PENDING)
+                    if (Marshal.GetLastWin32Error() != ERROR_IO_PENDING)
                     {
                         throw new IOException("Error in Write to Com Port");
                     }

@@ -335,7 +335,7 @@ namespace MK3SLINK
 
 				byte[] Data = System.Text.Encoding.ASCII.GetBytes(Value);
 				for (uint i = Offset; i < Length; i++)
-					DllFunctions.ChkSum += (uint)Data[i];
+					DllFunctions.ChkSum += Data[i];
 				SerialIO.Write(Data, Offset, Length);
 			}
 			catch(Exception e)
@@ -568,25 +568,25 @@ namespace MK3SLINK
 			if(DllFunctions.SerialIn[19] == CheckSum(19))
 			{
 				// here we do some tokenization on the raw attn data
-				CowTest = (int)((DllFunctions.SerialIn[ 2] - 48) * 100 + 
+				CowTest = ((DllFunctions.SerialIn[ 2] - 48) * 100 + 
 					(DllFunctions.SerialIn[ 3] - 48) * 10 + 
 					(DllFunctions.SerialIn[ 4] - 48));
 
-				attnList[CowTest].Error = (int)((DllFunctions.SerialIn[ 5] - 48) * 100 + 
+				attnList[CowTest].Error = ((DllFunctions.SerialIn[ 5] - 48) * 100 + 
 					(DllFunctions.SerialIn[ 6] - 48) * 10 + 
 					(DllFunctions.SerialIn[ 7] - 48));
 
-				attnList[CowTest].Cow = (int)((DllFunctions.SerialIn[ 8] - 48) * 1000 + 
+				attnList[CowTest].Cow = ((DllFunctions.SerialIn[ 8] - 48) * 1000 + 
 					(DllFunctions.SerialIn[ 9] - 48) * 100 + 
 					(DllFunctions.SerialIn[10] - 48) * 10 + 
 					(DllFunctions.SerialIn[11] - 48));
 
-				attnList[CowTest].Time = (int)((DllFunctions.SerialIn[12] - 48) * 1000 + 
+				attnList[CowTest].Time = ((DllFunctions.SerialIn[12] - 48) * 1000 + 
 					(DllFunctions.SerialIn[13] - 48) * 100 + 
 					(DllFunctions.SerialIn[14] - 48) * 10 + 
 					(DllFunctions.SerialIn[15] - 48));
 
-				attnList[CowTest].Extra = (int)((DllFunctions.SerialIn[16] - 48) * 100 + 
+				attnList[CowTest].Extra = ((DllFunctions.SerialIn[16] - 48) * 100 + 
 					(DllFunctions.SerialIn[17] - 48) * 10 + 
 					(DllFunctions.SerialIn[18] - 48));
 
