@@ -130,9 +130,9 @@ namespace Cowculator
 
         private void button2_Click(object sender, EventArgs e)
         {
-            bool flag = true;
-            bool flag2 = true;
-            bool flag3 = true;
+            bool CowDataLoaded = true;
+            bool SettingsLoaded = true;
+            bool NMRLoaded = true;
             this.button2.Enabled = false;
             this.groupBox1.Visible = false;
             this.groupBox2.Visible = false;
@@ -150,21 +150,21 @@ namespace Cowculator
             }
             // The steps run in this order for a reason. LoadCowData replaces Cows, the settings
             // import then writes into that object's settings, and the NMR records are applied last
-            // onto the cows already loaded. A step that is not ticked leaves its flag true, so it
+            // onto the cows already loaded. A step that is not ticked leaves its result true, so it
             // cannot cause a failure.
             if (this.CheckBox_CowData.Checked)
             {
-                flag = this.LoadCowData();
+                CowDataLoaded = this.LoadCowData();
             }
             if (this.CheckBox_Settings.Checked)
             {
-                flag2 = this.LoadSettingsInt();
+                SettingsLoaded = this.LoadSettingsInt();
             }
             if (this.CheckBox_NMR.Checked)
             {
-                flag3 = this.LoadNMR();
+                NMRLoaded = this.LoadNMR();
             }
-            if ((flag && flag2) && flag3)
+            if ((CowDataLoaded && SettingsLoaded) && NMRLoaded)
             {
                 this.label4.Text = "";
                 this.CurrentAction.Text = "Import Complete, Click Close to Exit the Wizard";
@@ -185,13 +185,13 @@ namespace Cowculator
             this.ComboBox_Settings.Enabled = this.CheckBox_Settings.Checked;
         }
 
-        private void CheckBox_History_CheckedChanged(object sender, EventArgs e)
+        private void CheckBox_NMR_CheckedChanged(object sender, EventArgs e)
         {
             this.button2.Enabled = (this.CheckBox_CowData.Checked || this.CheckBox_NMR.Checked) || this.CheckBox_Settings.Checked;
             this.ComboBox_NMR.Enabled = this.CheckBox_NMR.Checked;
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void CheckBox_CowData_CheckedChanged(object sender, EventArgs e)
         {
             this.ComboBox_CowData.Enabled = this.CheckBox_CowData.Checked;
             this.button2.Enabled = (this.CheckBox_CowData.Checked || this.CheckBox_NMR.Checked) || this.CheckBox_Settings.Checked;
@@ -240,7 +240,7 @@ namespace Cowculator
             }
         }
 
-        private void ComboBox_History_SelectedIndexChanged(object sender, EventArgs e)
+        private void ComboBox_NMR_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (this.ComboBox_NMR.Items[this.ComboBox_NMR.SelectedIndex].ToString() == "Browse ...")
             {
@@ -275,18 +275,18 @@ namespace Cowculator
         private int findnewline(FileStream tfp)
         {
             this.fileend = 0;
-            int num;
+            int NextByte;
             do
             {
-                num = tfp.ReadByte();
-                if (num == -1)
+                NextByte = tfp.ReadByte();
+                if (NextByte == -1)
                 {
                     this.fileend = 1;
-                    return num;
+                    return NextByte;
                 }
             }
-            while (num != 10);
-            return num;
+            while (NextByte != 10);
+            return NextByte;
         }
 
         public MK3SLINK.Cow GetCows()
@@ -365,7 +365,7 @@ namespace Cowculator
             this.ComboBox_NMR.Name = "ComboBox_NMR";
             this.ComboBox_NMR.Size = new System.Drawing.Size(0x178, 0x15);
             this.ComboBox_NMR.TabIndex = 2;
-            this.ComboBox_NMR.SelectedIndexChanged += new EventHandler(this.ComboBox_History_SelectedIndexChanged);
+            this.ComboBox_NMR.SelectedIndexChanged += new EventHandler(this.ComboBox_NMR_SelectedIndexChanged);
             this.label3.Location = new System.Drawing.Point(0x10, 0x30);
             this.label3.Name = "label3";
             this.label3.Size = new System.Drawing.Size(0x40, 0x17);
@@ -378,7 +378,7 @@ namespace Cowculator
             this.CheckBox_NMR.Size = new System.Drawing.Size(0x88, 0x18);
             this.CheckBox_NMR.TabIndex = 0;
             this.CheckBox_NMR.Text = "Import NMR Data File";
-            this.CheckBox_NMR.CheckedChanged += new EventHandler(this.CheckBox_History_CheckedChanged);
+            this.CheckBox_NMR.CheckedChanged += new EventHandler(this.CheckBox_NMR_CheckedChanged);
             this.groupBox2.Controls.Add(this.ComboBox_Settings);
             this.groupBox2.Controls.Add(this.label2);
             this.groupBox2.Controls.Add(this.CheckBox_Settings);
@@ -425,7 +425,7 @@ namespace Cowculator
             this.CheckBox_CowData.Size = new System.Drawing.Size(120, 0x18);
             this.CheckBox_CowData.TabIndex = 2;
             this.CheckBox_CowData.Text = "Import Cow Data File";
-            this.CheckBox_CowData.CheckedChanged += new EventHandler(this.checkBox1_CheckedChanged);
+            this.CheckBox_CowData.CheckedChanged += new EventHandler(this.CheckBox_CowData_CheckedChanged);
             this.ComboBox_CowData.Enabled = false;
             this.ComboBox_CowData.Items.AddRange(new object[] { "Browse ..." });
             this.ComboBox_CowData.Location = new System.Drawing.Point(0x58, 0x30);
@@ -496,7 +496,6 @@ namespace Cowculator
 
         private bool LoadCowData()
         {
-            MK3SLINK.Cow.Data data = new MK3SLINK.Cow.Data();
             this.progressBar1.Minimum = 0;
             this.progressBar1.Value = 0;
             this.progressBar1.Step = 1;
@@ -560,13 +559,13 @@ namespace Cowculator
                 base.Close();
             }
             reader = new StreamReader(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\CowData.cfg", Encoding.ASCII);
-            ArrayList list = new ArrayList();
+            ArrayList Lines = new ArrayList();
             try
             {
-                string str;
-                while ((str = reader.ReadLine()) != null)
+                string Line;
+                while ((Line = reader.ReadLine()) != null)
                 {
-                    list.Add(str);
+                    Lines.Add(Line);
                 }
             }
             catch
@@ -576,20 +575,20 @@ namespace Cowculator
             reader.Close();
             try
             {
-                settings.Percentage = int.Parse(((string) list[2]).Split(new char[] { ':' })[1]);
-                settings.MilkYieldSource = short.Parse(((string) list[3]).Split(new char[] { ':' })[1]);
-                settings.IP_Comm = "COM" + short.Parse(((string) list[4]).Split(new char[] { ':' })[1]).ToString();
-                settings.OOP_Comm = "COM" + short.Parse(((string) list[5]).Split(new char[] { ':' })[1]).ToString();
-                settings.Allow4Digit = bool.Parse(((string) list[6]).Split(new char[] { ':' })[1]);
-                settings.FeedforDRYCows = float.Parse(((string) list[7]).Split(new char[] { ':' })[1]);
-                settings.FeedPerUnit = float.Parse(((string) list[8]).Split(new char[] { ':' })[1]);
-                settings.MilkingsPerDAY = int.Parse(((string) list[9]).Split(new char[] { ':' })[1]);
-                settings.FeedPercentage = int.Parse(((string) list[10]).Split(new char[] { ':' })[1]);
-                settings.Farmer = (string) list[11];
-                settings.Activation = (string) list[12];
+                settings.Percentage = int.Parse(((string) Lines[2]).Split(new char[] { ':' })[1]);
+                settings.MilkYieldSource = short.Parse(((string) Lines[3]).Split(new char[] { ':' })[1]);
+                settings.IP_Comm = "COM" + short.Parse(((string) Lines[4]).Split(new char[] { ':' })[1]).ToString();
+                settings.OOP_Comm = "COM" + short.Parse(((string) Lines[5]).Split(new char[] { ':' })[1]).ToString();
+                settings.Allow4Digit = bool.Parse(((string) Lines[6]).Split(new char[] { ':' })[1]);
+                settings.FeedforDRYCows = float.Parse(((string) Lines[7]).Split(new char[] { ':' })[1]);
+                settings.FeedPerUnit = float.Parse(((string) Lines[8]).Split(new char[] { ':' })[1]);
+                settings.MilkingsPerDAY = int.Parse(((string) Lines[9]).Split(new char[] { ':' })[1]);
+                settings.FeedPercentage = int.Parse(((string) Lines[10]).Split(new char[] { ':' })[1]);
+                settings.Farmer = (string) Lines[11];
+                settings.Activation = (string) Lines[12];
                 for (int i = 0; i < 0x10; i++)
                 {
-                    settings.SetGroup(i, new MK3SLINK.Cow.settings.groups(float.Parse(((string) list[14 + i]).Split(new char[] { ',' })[0]), float.Parse(((string) list[14 + i]).Split(new char[] { ',' })[1]), float.Parse(((string) list[14 + i]).Split(new char[] { ',' })[2]), float.Parse(((string) list[14 + i]).Split(new char[] { ',' })[3]), ((string) list[14 + i]).Split(new char[] { ',' })[4]));
+                    settings.SetGroup(i, new MK3SLINK.Cow.settings.groups(float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[0]), float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[1]), float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[2]), float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[3]), ((string) Lines[14 + i]).Split(new char[] { ',' })[4]));
                 }
             }
             catch
@@ -601,8 +600,8 @@ namespace Cowculator
 
         /// <summary>
         /// Imports a settings file into the live Cows.Settings. The first two lines are skipped.
-        /// Each later line is kept whole in list2, and with its first 20 characters removed in
-        /// list, so a line shorter than 20 characters throws and ends the reading early.
+        /// Each later line is kept whole in Lines, and with its first 20 characters removed in
+        /// Values, so a line shorter than 20 characters throws and ends the reading early.
         /// </summary>
         private bool LoadSettingsInt()
         {
@@ -615,8 +614,7 @@ namespace Cowculator
             try
             {
                 path = this.ComboBox_Settings.Items[this.ComboBox_Settings.SelectedIndex].ToString();
-                Stream stream = File.OpenRead(path);
-                stream.Close();
+                File.OpenRead(path).Close();
             }
             catch
             {
@@ -625,17 +623,17 @@ namespace Cowculator
             }
             reader = new StreamReader(File.OpenRead(path), Encoding.ASCII);
             reader.BaseStream.Seek(0L, SeekOrigin.Begin);
-            ArrayList list = new ArrayList();
-            ArrayList list2 = new ArrayList();
+            ArrayList Values = new ArrayList();
+            ArrayList Lines = new ArrayList();
             try
             {
-                string str;
+                string Line;
                 reader.ReadLine();
                 reader.ReadLine();
-                while ((str = reader.ReadLine()) != null)
+                while ((Line = reader.ReadLine()) != null)
                 {
-                    list2.Add(str);
-                    list.Add(str.Remove(0, 20));
+                    Lines.Add(Line);
+                    Values.Add(Line.Remove(0, 20));
                 }
             }
             catch
@@ -649,19 +647,19 @@ namespace Cowculator
                 // 0, 3, 15, 16 and 18 to 21, and groups from positions 30 to 45. Fields are
                 // assigned one by one, so a parse failure part way through leaves the earlier ones
                 // already changed before returning false.
-                this.Cows.Settings.Percentage = int.Parse(list[0].ToString());
-                this.Cows.Settings.MilkYieldSource = short.Parse(list[3].ToString());
-                this.Cows.Settings.IP_Comm = "COM" + short.Parse(list[15].ToString()).ToString();
-                this.Cows.Settings.OOP_Comm = "COM" + short.Parse(list[0x10].ToString()).ToString();
-                this.Cows.Settings.FeedforDRYCows = float.Parse(list[0x12].ToString());
-                this.Cows.Settings.FeedPerUnit = float.Parse(list[0x13].ToString());
-                this.Cows.Settings.MilkingsPerDAY = int.Parse(list[20].ToString());
-                this.Cows.Settings.FeedPercentage = int.Parse(list[0x15].ToString());
+                this.Cows.Settings.Percentage = int.Parse(Values[0].ToString());
+                this.Cows.Settings.MilkYieldSource = short.Parse(Values[3].ToString());
+                this.Cows.Settings.IP_Comm = "COM" + short.Parse(Values[15].ToString()).ToString();
+                this.Cows.Settings.OOP_Comm = "COM" + short.Parse(Values[0x10].ToString()).ToString();
+                this.Cows.Settings.FeedforDRYCows = float.Parse(Values[0x12].ToString());
+                this.Cows.Settings.FeedPerUnit = float.Parse(Values[0x13].ToString());
+                this.Cows.Settings.MilkingsPerDAY = int.Parse(Values[20].ToString());
+                this.Cows.Settings.FeedPercentage = int.Parse(Values[0x15].ToString());
                 for (int i = 0; i < 0x10; i++)
                 {
                     // Each group line holds five comma-separated fields: four numbers followed by
                     // the group name.
-                    this.Cows.Settings.SetGroup(i, new MK3SLINK.Cow.settings.groups(float.Parse(((string) list2[30 + i]).Split(new char[] { ',' })[0]), float.Parse(((string) list2[30 + i]).Split(new char[] { ',' })[1]), float.Parse(((string) list2[30 + i]).Split(new char[] { ',' })[2]), float.Parse(((string) list2[30 + i]).Split(new char[] { ',' })[3]), ((string) list2[30 + i]).Split(new char[] { ',' })[4]));
+                    this.Cows.Settings.SetGroup(i, new MK3SLINK.Cow.settings.groups(float.Parse(((string) Lines[30 + i]).Split(new char[] { ',' })[0]), float.Parse(((string) Lines[30 + i]).Split(new char[] { ',' })[1]), float.Parse(((string) Lines[30 + i]).Split(new char[] { ',' })[2]), float.Parse(((string) Lines[30 + i]).Split(new char[] { ',' })[3]), ((string) Lines[30 + i]).Split(new char[] { ',' })[4]));
                 }
             }
             catch
@@ -679,141 +677,141 @@ namespace Cowculator
         /// </summary>
         private void read_nmr()
         {
-            int num = 0;
-            string newLine = new string('\0', 12);
-            string str2 = new string('\0', 2);
+            int CowNumber = 0;
+            string HeaderDate = new string('\0', 12);
+            string YearText = new string('\0', 2);
             string path = this.ComboBox_NMR.Items[this.ComboBox_NMR.SelectedIndex].ToString();
             FileStream tfp = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read);
             tfp.Seek(0L, SeekOrigin.Begin);
-            int num2 = 0;
-            int num3 = 0;
-            int num4 = 0;
-            int num5 = 0;
-            MK3SLINK.Cow.Data data = null;
+            int FirstCode = 0;
+            int SecondCode = 0;
+            int HeaderFound = 0;
+            int CalvingDateSet = 0;
+            MK3SLINK.Cow.Data CurrentCow = null;
             this.fileend = 0;
             this.CurrentAction.Text = "Reading DSMEMBER.DAT file ...";
             do
             {
-                string str3 = this.readbytes(tfp);
-                if (str3 == "HD")
+                string RecordTag = this.readbytes(tfp);
+                if (RecordTag == "HD")
                 {
-                    // The header's second field is kept in newLine. S3 records further down are
+                    // The header's second field is kept in HeaderDate. S3 records further down are
                     // applied only when their first field equals it exactly. It is also shown as
                     // characters 4-5 / 2-3 / 0-1, so "240315" displays as "15/03/24".
-                    newLine = this.readbytes(tfp);
+                    HeaderDate = this.readbytes(tfp);
                     this.CurrentAction.Text =
-                        newLine[4] + "" + newLine[5] + "/" +
-                        newLine[2] + "" + newLine[3] + "/" +
-                        newLine[0] + "" + newLine[1];
-                    num4 = 1;
+                        HeaderDate[4] + "" + HeaderDate[5] + "/" +
+                        HeaderDate[2] + "" + HeaderDate[3] + "/" +
+                        HeaderDate[0] + "" + HeaderDate[1];
+                    HeaderFound = 1;
                 }
                 this.findnewline(tfp);
             }
-            while (num4 == 0 && this.fileend != 1);
+            while (HeaderFound == 0 && this.fileend != 1);
             do
             {
-                string str = this.readbytes(tfp);
-                // C1 and S1 set the current number (num) and the value in num2. C2 and S1 then set
-                // num3. A cow is created only when both num2 and num3 are zero. Otherwise the
+                string RecordTag = this.readbytes(tfp);
+                // C1 and S1 set the current number (CowNumber) and FirstCode. C2 and S1 then set
+                // SecondCode. A cow is created only when both codes are zero. Otherwise the
                 // number is reported as youngstock. Later C3, S3 and S5 lines fill in the cow last
                 // created, and are skipped after youngstock.
-                if (str == "C1")
+                if (RecordTag == "C1")
                 {
                     this.readbytes(tfp);
                     this.readbytes(tfp);
                     this.readbytes(tfp);
-                    num2 = int.Parse(this.readbytes(tfp));
-                    num = int.Parse(this.readbytes(tfp));
+                    FirstCode = int.Parse(this.readbytes(tfp));
+                    CowNumber = int.Parse(this.readbytes(tfp));
                 }
-                else if (str == "C2")
+                else if (RecordTag == "C2")
                 {
                     this.readbytes(tfp);
                     this.readbytes(tfp);
                     this.readbytes(tfp);
-                    num3 = int.Parse(this.readbytes(tfp));
-                    if ((num3 == 0) && (num2 == 0))
+                    SecondCode = int.Parse(this.readbytes(tfp));
+                    if ((SecondCode == 0) && (FirstCode == 0))
                     {
-                        data = this.Cows.CreateCow(num);
-                        this.CurrentAction.Text = num.ToString("0000 Found");
+                        CurrentCow = this.Cows.CreateCow(CowNumber);
+                        this.CurrentAction.Text = CowNumber.ToString("0000 Found");
                     }
                     else
                     {
-                        this.CurrentAction.Text = num.ToString("0000 Youngstock Found");
+                        this.CurrentAction.Text = CowNumber.ToString("0000 Youngstock Found");
                     }
                 }
-                else if (str == "C3")
+                else if (RecordTag == "C3")
                 {
-                    if ((num3 == 0) && (num2 == 0))
+                    if ((SecondCode == 0) && (FirstCode == 0))
                     {
-                        data.Name = this.readbytes(tfp);
+                        CurrentCow.Name = this.readbytes(tfp);
                     }
                 }
-                else if (str == "S1")
+                else if (RecordTag == "S1")
                 {
-                    num2 = int.Parse(this.readbytes(tfp));
-                    num = int.Parse(this.readbytes(tfp));
-                    num3 = int.Parse(this.readbytes(tfp));
-                    num5 = 0;
-                    // num5 is cleared on every S1, so that only the first S5 line after it may set
-                    // the calving date.
-                    if ((num3 == 0) && (num2 == 0))
+                    FirstCode = int.Parse(this.readbytes(tfp));
+                    CowNumber = int.Parse(this.readbytes(tfp));
+                    SecondCode = int.Parse(this.readbytes(tfp));
+                    CalvingDateSet = 0;
+                    // CalvingDateSet is cleared on every S1, so that only the first S5 line after it
+                    // may set the calving date.
+                    if ((SecondCode == 0) && (FirstCode == 0))
                     {
                         this.readbytes(tfp);
-                        int num7 = int.Parse(this.readbytes(tfp));
-                        int num8 = int.Parse(this.readbytes(tfp));
-                        data = this.Cows.CreateCow(num);
+                        int FirstValue = int.Parse(this.readbytes(tfp));
+                        int SecondValue = int.Parse(this.readbytes(tfp));
+                        CurrentCow = this.Cows.CreateCow(CowNumber);
                         // A first value below 26 is used as the lactation and one above 81 takes
                         // the second value. From 26 to 81 the lactation is left as CreateCow set
                         // it.
-                        if (num7 < 0x1a)
+                        if (FirstValue < 0x1a)
                         {
-                            data.Milk.Lactation = num7;
+                            CurrentCow.Milk.Lactation = FirstValue;
                         }
-                        else if (num7 > 0x51)
+                        else if (FirstValue > 0x51)
                         {
-                            data.Milk.Lactation = num8;
+                            CurrentCow.Milk.Lactation = SecondValue;
                         }
-                        this.CurrentAction.Text = num.ToString("0000 Found");
+                        this.CurrentAction.Text = CowNumber.ToString("0000 Found");
                     }
                 }
-                else if (str == "S3")
+                else if (RecordTag == "S3")
                 {
-                    if (this.readbytes(tfp) == newLine)
+                    if (this.readbytes(tfp) == HeaderDate)
                     {
                         this.readbytes(tfp);
                         this.readbytes(tfp);
                         this.readbytes(tfp);
-                        if ((num3 == 0) && (num2 == 0))
+                        if ((SecondCode == 0) && (FirstCode == 0))
                         {
                             // The stored yield is the file value divided by 10, so a field of
                             // "253" is stored as 25.3.
-                            data.Milk.MilkYield = float.Parse(this.readbytes(tfp)) / 10f;
-                            CurrentAction.Text = CurrentAction.Text + " " + data.Milk.MilkYield.ToString("0000.0");
+                            CurrentCow.Milk.MilkYield = float.Parse(this.readbytes(tfp)) / 10f;
+                            CurrentAction.Text = CurrentAction.Text + " " + CurrentCow.Milk.MilkYield.ToString("0000.0");
                         }
                     }
                 }
-                else if ((str == "S5") && ((num5 == 0) && (num2 == 0) && (num3 == 0)))
+                else if ((RecordTag == "S5") && ((CalvingDateSet == 0) && (FirstCode == 0) && (SecondCode == 0)))
                 {
                     // The date field is read as two-digit year, month, day. A year above 80 gets
                     // "19" and any other gets "20": "950312" becomes "12/03/1995" and "050312"
                     // becomes "12/03/2005".
-                    string str4 = this.readbytes(tfp);
-                    int num9;
-                    str2 = str4.Substring(0, 2);
-                    num9 = int.Parse(str2);
-                    data.CalvingDate =
-                        str4[4] + "" + str4[5] + "/" +
-                        str4[2] + "" + str4[3] + "/";
-                    if (num9 > 0x50)
+                    string DateField = this.readbytes(tfp);
+                    int Year;
+                    YearText = DateField.Substring(0, 2);
+                    Year = int.Parse(YearText);
+                    CurrentCow.CalvingDate =
+                        DateField[4] + "" + DateField[5] + "/" +
+                        DateField[2] + "" + DateField[3] + "/";
+                    if (Year > 0x50)
                     {
-                        data.CalvingDate += "19";
+                        CurrentCow.CalvingDate += "19";
                     }
                     else
                     {
-                        data.CalvingDate += "20";
+                        CurrentCow.CalvingDate += "20";
                     }
-                    data.CalvingDate += str2;
-                    num5 = 1;
+                    CurrentCow.CalvingDate += YearText;
+                    CalvingDateSet = 1;
                 }
                 this.findnewline(tfp);
             }
@@ -832,38 +830,38 @@ namespace Cowculator
         /// </summary>
         private string readbytes(FileStream tfp)
         {
-            int num = 0;
+            int Length = 0;
             // fileend is cleared on every call, so it only reports the end of the file for the
             // most recent read.
             this.fileend = 0;
-            string str = "";
+            string Field = "";
             do
             {
                 if (this.fileend == 1)
                 {
                     break;
                 }
-                int num2 = tfp.ReadByte();
-                if (num2 == 0x22)
+                int NextByte = tfp.ReadByte();
+                if (NextByte == 0x22)
                 {
-                    num2 = tfp.ReadByte();
+                    NextByte = tfp.ReadByte();
                 }
-                if (num2 == -1)
+                if (NextByte == -1)
                 {
                     this.fileend = 1;
                     break;
                 }
-                str = str + ((char) num2).ToString();
-                num++;
+                Field = Field + ((char) NextByte).ToString();
+                Length++;
             }
-            while (((this.fileend != 1) && (str[num - 1] != ',')) && (str[num - 1] != '\n'));
+            while (((this.fileend != 1) && (Field[Length - 1] != ',')) && (Field[Length - 1] != '\n'));
             if (this.fileend == 1)
             {
                 return string.Empty;
             }
             // A line feed is stepped back over so that the findnewline call after each record
             // stops on it instead of swallowing the next line.
-            switch (str[num - 1])
+            switch (Field[Length - 1])
             {
                 case '\n':
                     tfp.Seek(-1L, SeekOrigin.Current);
@@ -872,7 +870,7 @@ namespace Cowculator
                 default:
                     break;
             }
-            return str.Substring(0, num - 1);
+            return Field.Substring(0, Length - 1);
         }
 
         /// <summary>
