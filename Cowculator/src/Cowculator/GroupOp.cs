@@ -14,7 +14,7 @@ namespace Cowculator
 		private System.Windows.Forms.CheckedListBox checkedListBox1;
 		private System.Windows.Forms.Label label1;
 		private Cow CowData = new Cow();
-		private Cow cc;
+		private Cow TargetCows;
 		private System.Windows.Forms.GroupBox groupBox1;
 		private System.Windows.Forms.RadioButton radioIncrease;
 		private System.Windows.Forms.RadioButton radioDecrease;
@@ -717,14 +717,13 @@ namespace Cowculator
 			Percent		= 0x00000010
 		}
 		/// <summary>
-		/// i indexes cc, the list button2_Click walks. Value is parsed as a float, and cmd picks
-		/// the direction plus, for in-parlour feed only, Normal or Percent.
+		/// i indexes TargetCows, the list button2_Click walks. Value is parsed as a float, and cmd
+		/// picks the direction plus, for in-parlour feed only, Normal or Percent.
 		/// </summary>
 		private void SetValue(int i, string Value, AddSubSet cmd)
 		{
 			Cow.Data d;
-			d = cc.GetCow(i);
-			float f;
+			d = TargetCows.GetCow(i);
 			if (comboBox1.SelectedIndex==0)	// in parlour feed
 			{
 				if ((cmd & AddSubSet.Normal) == AddSubSet.Normal)
@@ -754,8 +753,7 @@ namespace Cowculator
 				}
 				// Rounds to two decimals through text before clamping, e.g. 1.236 becomes 1.24.
 				// Format and parse both use the current culture, so they agree.
-				f = float.Parse(d.IP_Feed.InParlourFeed.ToString("0.00"));
-				d.IP_Feed.InParlourFeed = f;
+				d.IP_Feed.InParlourFeed = float.Parse(d.IP_Feed.InParlourFeed.ToString("0.00"));
 				if (d.IP_Feed.InParlourFeed<0) d.IP_Feed.InParlourFeed = 0;
 			} else
 			if (comboBox1.SelectedIndex==1) // OOP Feed A
@@ -830,8 +828,7 @@ namespace Cowculator
 				} else {
 					d.IP_Feed.TotalInParlourFeed = (float.Parse(Value)/CowData.Settings.FeedPerUnit);
 				}
-				f = float.Parse(d.IP_Feed.TotalInParlourFeed.ToString("0.00"));
-				d.IP_Feed.TotalInParlourFeed = f;
+				d.IP_Feed.TotalInParlourFeed = float.Parse(d.IP_Feed.TotalInParlourFeed.ToString("0.00"));
 				if (d.IP_Feed.TotalInParlourFeed<0) d.IP_Feed.TotalInParlourFeed = 0;
 			} else
 			if (comboBox1.SelectedIndex==6) // Total Milk Yield
@@ -880,16 +877,16 @@ namespace Cowculator
 			}
 			// This stores the feed change on its own. button2_Click then reads the cow again and
 			// stores it a second time with the warnings.
-			cc.SetCow(d,"Cow modified as part of a group");
+			TargetCows.SetCow(d,"Cow modified as part of a group");
 		}
 		private void button2_Click(object sender, System.EventArgs e)
 		{
 			Cow.Data d = new Cow.Data();
-			cc = CowData;
+			TargetCows = CowData;
 			int i;
 			// Checking "All Cows" makes the loop walk CowData.Parent instead of CowData, while
 			// "Filtered Cows" keeps CowData.
-			if (checkedListBox1.CheckedIndices.Contains(16)) cc = CowData.Parent;
+			if (checkedListBox1.CheckedIndices.Contains(16)) TargetCows = CowData.Parent;
 			if (checkedListBox1.CheckedIndices.Count == 0)
 			{
 				MessageBox.Show("There are no Groups Selected","Error");
@@ -909,18 +906,18 @@ namespace Cowculator
 			progressBar1.Value = 0;
 			// The bar steps once per cow, selected or not, so it reaches Maximum after the last
 			// cow.
-			progressBar1.Maximum = cc.NumCows();
+			progressBar1.Maximum = TargetCows.NumCows();
 			progressBar1.Step=1;
 			progressBar1.Show();
 			label3.Show();
-			for (i=0;i<cc.NumCows();i++)
+			for (i=0;i<TargetCows.NumCows();i++)
 			{
-				d = cc.GetCow(i);
+				d = TargetCows.GetCow(i);
 				if (this.IsSelectedGroup(d.Group))
 				{
 					if (checkMod_Feed.Checked)
 					{
-						AddSubSet aa = AddSubSet.None;
+						AddSubSet Mode = AddSubSet.None;
 						// Only in-parlour feed gets the Normal or Percent bit. Every other field
 						// gets None plus a direction, which the equality tests in SetValue rely
 						// on.
@@ -928,30 +925,30 @@ namespace Cowculator
 						{
 							if (checkBox1_ModByPercent.Checked)
 							{
-								aa = AddSubSet.Percent;
+								Mode = AddSubSet.Percent;
 							} else
 							{
-								aa = AddSubSet.Normal;
+								Mode = AddSubSet.Normal;
 							}
 						}
 						if (radioDecrease.Checked)
 						{
 							// FeedValue keeps its default range of 0 to 100 with no decimal
 							// places. Its text is parsed again in SetValue.
-							SetValue(i,FeedValue.Value.ToString(),aa | AddSubSet.Subtract);
+							SetValue(i,FeedValue.Value.ToString(),Mode | AddSubSet.Subtract);
 						} else
 						if (radioIncrease.Checked)
 						{
-							SetValue(i,FeedValue.Value.ToString(),aa | AddSubSet.Add);
+							SetValue(i,FeedValue.Value.ToString(),Mode | AddSubSet.Add);
 						} else
 						if (radioSetTo.Checked)
 						{
-							SetValue(i,FeedValue.Value.ToString(),aa | AddSubSet.Set);
+							SetValue(i,FeedValue.Value.ToString(),Mode | AddSubSet.Set);
 						}
 					}
                     // Read the cow again after SetValue has stored it, so the SetCow below starts
                     // from the stored record rather than from the one read before the feed change.
-                    d = cc.GetCow(i);
+                    d = TargetCows.GetCow(i);
 					// A flag whose Leave box is unchecked is written from its Set box, so if
 					// neither Set nor Clear is checked the flag is cleared.
 					if (lAI.Checked   == false)	d.Warnings.Ai   = sAI.Checked;
@@ -963,7 +960,7 @@ namespace Cowculator
 					if (lSLOW.Checked == false)	d.Warnings.Slow = sSLOW.Checked;
 					// The loop runs on the UI thread. DoEvents below lets the progress bar repaint
 					// between cows.
-					cc.SetCow(d,"Cow modified as part of a group on " + DateTime.Now.ToShortDateString());
+					TargetCows.SetCow(d,"Cow modified as part of a group on " + DateTime.Now.ToShortDateString());
 				}
 				progressBar1.PerformStep();
 				Application.DoEvents();
