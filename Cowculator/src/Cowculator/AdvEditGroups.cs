@@ -33,7 +33,7 @@ namespace Cowculator
         private System.Windows.Forms.Button EditCancelButton;
         private System.Windows.Forms.Label Tot0;
         private System.Windows.Forms.CheckBox maxFeedCheckBox0;
-        private System.Windows.Forms.NumericUpDown maxFeedDajustNumericUpDown0;
+        private System.Windows.Forms.NumericUpDown maxFeedAdjustNumericUpDown0;
         private System.Windows.Forms.GroupBox groupBox1;
         private System.Windows.Forms.ComboBox groupSelectionComboBox;
         private System.Windows.Forms.CheckBox CalculateRations0;
@@ -100,7 +100,7 @@ namespace Cowculator
             this.label3 = new System.Windows.Forms.Label();
             this.label24 = new System.Windows.Forms.Label();
             this.maxFeedCheckBox0 = new System.Windows.Forms.CheckBox();
-            this.maxFeedDajustNumericUpDown0 = new System.Windows.Forms.NumericUpDown();
+            this.maxFeedAdjustNumericUpDown0 = new System.Windows.Forms.NumericUpDown();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.CalculateRations0 = new System.Windows.Forms.CheckBox();
             this.groupSelectionComboBox = new System.Windows.Forms.ComboBox();
@@ -112,7 +112,7 @@ namespace Cowculator
             ((System.ComponentModel.ISupportInitialize)(this.Min0)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.Max0)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.cRate0)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.maxFeedDajustNumericUpDown0)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.maxFeedAdjustNumericUpDown0)).BeginInit();
             this.groupBox1.SuspendLayout();
             this.groupBox2.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDown_IP_OOP_Percentage_Split_Value)).BeginInit();
@@ -280,13 +280,13 @@ namespace Cowculator
             this.maxFeedCheckBox0.Text = "Max Feed Adjust. (Percentage)";
             this.maxFeedCheckBox0.CheckedChanged += new System.EventHandler(this.maxFeedCheckBox0_CheckedChanged);
             // 
-            // maxFeedDajustNumericUpDown0
+            // maxFeedAdjustNumericUpDown0
             // 
-            this.maxFeedDajustNumericUpDown0.Location = new System.Drawing.Point(200, 48);
-            this.maxFeedDajustNumericUpDown0.Name = "maxFeedDajustNumericUpDown0";
-            this.maxFeedDajustNumericUpDown0.Size = new System.Drawing.Size(48, 20);
-            this.maxFeedDajustNumericUpDown0.TabIndex = 171;
-            this.maxFeedDajustNumericUpDown0.ValueChanged += new System.EventHandler(this.maxFeedDajustNumericUpDown0_ValueChanged);
+            this.maxFeedAdjustNumericUpDown0.Location = new System.Drawing.Point(200, 48);
+            this.maxFeedAdjustNumericUpDown0.Name = "maxFeedAdjustNumericUpDown0";
+            this.maxFeedAdjustNumericUpDown0.Size = new System.Drawing.Size(48, 20);
+            this.maxFeedAdjustNumericUpDown0.TabIndex = 171;
+            this.maxFeedAdjustNumericUpDown0.ValueChanged += new System.EventHandler(this.maxFeedAdjustNumericUpDown0_ValueChanged);
             // 
             // groupBox1
             // 
@@ -312,7 +312,7 @@ namespace Cowculator
             this.CalculateRations0.Size = new System.Drawing.Size(128, 24);
             this.CalculateRations0.TabIndex = 173;
             this.CalculateRations0.Text = "Calculate Rations";
-            this.CalculateRations0.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.CalculateRations0.CheckedChanged += new System.EventHandler(this.CalculateRations0_CheckedChanged);
             // 
             // groupSelectionComboBox
             // 
@@ -338,7 +338,7 @@ namespace Cowculator
             this.groupBox2.Controls.Add(this.cRate0);
             this.groupBox2.Controls.Add(this.label21);
             this.groupBox2.Controls.Add(this.maxFeedCheckBox0);
-            this.groupBox2.Controls.Add(this.maxFeedDajustNumericUpDown0);
+            this.groupBox2.Controls.Add(this.maxFeedAdjustNumericUpDown0);
             this.groupBox2.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             this.groupBox2.Location = new System.Drawing.Point(16, 152);
             this.groupBox2.Name = "groupBox2";
@@ -396,7 +396,7 @@ namespace Cowculator
             ((System.ComponentModel.ISupportInitialize)(this.Min0)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.Max0)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.cRate0)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.maxFeedDajustNumericUpDown0)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.maxFeedAdjustNumericUpDown0)).EndInit();
             this.groupBox1.ResumeLayout(false);
             this.groupBox2.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.numericUpDown_IP_OOP_Percentage_Split_Value)).EndInit();
@@ -436,7 +436,7 @@ namespace Cowculator
             CowData.Settings.Groups[SelectedGroup].maxFeed = float.Parse(Max0.Value.ToString());
             CowData.Settings.Groups[SelectedGroup].concRate = float.Parse(cRate0.Value.ToString());
             CowData.Settings.Groups[SelectedGroup].ApplyMaxFeedAdjust = maxFeedCheckBox0.Checked;
-            CowData.Settings.Groups[SelectedGroup].MaximumFeedAdjustPercentage = ( float )maxFeedDajustNumericUpDown0.Value;
+            CowData.Settings.Groups[SelectedGroup].MaximumFeedAdjustPercentage = ( float )maxFeedAdjustNumericUpDown0.Value;
             CowData.Settings.Groups[SelectedGroup].EnablePercentageSplit = checkBox_IP_OOP_Percentage_Split_Enable.Checked;
             CowData.Settings.Groups[SelectedGroup].PercentageSplit = ( int )numericUpDown_IP_OOP_Percentage_Split_Value.Value;
             }
@@ -456,7 +456,7 @@ namespace Cowculator
 
         private void maxFeedCheckBox0_CheckedChanged(object sender, System.EventArgs e)
         {
-            maxFeedDajustNumericUpDown0.Enabled = maxFeedCheckBox0.Checked;
+            maxFeedAdjustNumericUpDown0.Enabled = maxFeedCheckBox0.Checked;
             HasChanges = true;
         }
 
@@ -488,7 +488,7 @@ namespace Cowculator
             Max0.Value = decimal.Parse(CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].maxFeed.ToString());
             cRate0.Value = decimal.Parse(CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].concRate.ToString());
             maxFeedCheckBox0.Checked = CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].ApplyMaxFeedAdjust;
-            maxFeedDajustNumericUpDown0.Value = ( decimal )CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].MaximumFeedAdjustPercentage;
+            maxFeedAdjustNumericUpDown0.Value = ( decimal )CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].MaximumFeedAdjustPercentage;
             checkBox_IP_OOP_Percentage_Split_Enable.Checked = CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].EnablePercentageSplit;
             // Set directly because CheckedChanged does not fire when the checked state is
             // unchanged between groups.
@@ -502,11 +502,11 @@ namespace Cowculator
             if (CowData.Settings.MaxFeedAdjust == false)
                 {
                 maxFeedCheckBox0.Enabled = false;
-                maxFeedDajustNumericUpDown0.Enabled = false;
+                maxFeedAdjustNumericUpDown0.Enabled = false;
                 }
             else
                 {
-                maxFeedDajustNumericUpDown0.Enabled = CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].ApplyMaxFeedAdjust;
+                maxFeedAdjustNumericUpDown0.Enabled = CowData.Settings.Groups[groupSelectionComboBox.SelectedIndex].ApplyMaxFeedAdjust;
                 }
 
             Cow.Data CowTemp;
@@ -544,7 +544,7 @@ namespace Cowculator
         /// <summary>
         /// Unticking only disables the four ration inputs. SaveGroup still stores their values.
         /// </summary>
-        private void checkBox1_CheckedChanged(object sender, System.EventArgs e)
+        private void CalculateRations0_CheckedChanged(object sender, System.EventArgs e)
         {
         HasChanges = true;
         Man0.Enabled = CalculateRations0.Checked;
@@ -574,7 +574,7 @@ namespace Cowculator
         HasChanges = true;
         }
 
-        private void maxFeedDajustNumericUpDown0_ValueChanged(object sender, System.EventArgs e)
+        private void maxFeedAdjustNumericUpDown0_ValueChanged(object sender, System.EventArgs e)
         {
         HasChanges = true;
         }
