@@ -308,7 +308,7 @@ namespace Cowculator
 			this.listView3.Size = new System.Drawing.Size(76, 440);
 			this.listView3.TabIndex = 0;
 			this.listView3.View = System.Windows.Forms.View.Details;
-			this.listView3.SelectedIndexChanged += new System.EventHandler(this.listView1_SelectedIndexChanged);
+			this.listView3.SelectedIndexChanged += new System.EventHandler(this.listView3_SelectedIndexChanged);
 			// 
 			// cowColumnHeader
 			// 
@@ -1011,7 +1011,7 @@ namespace Cowculator
 			this.listView1.Size = new System.Drawing.Size(464, 232);
 			this.listView1.TabIndex = 1;
 			this.listView1.View = System.Windows.Forms.View.Details;
-			this.listView1.SelectedIndexChanged += new System.EventHandler(this.listView1_SelectedIndexChanged_1);
+			this.listView1.SelectedIndexChanged += new System.EventHandler(this.listView1_SelectedIndexChanged);
 			// 
 			// Record
 			// 
@@ -1058,7 +1058,7 @@ namespace Cowculator
 			this.panel2.Size = new System.Drawing.Size(480, 376);
 			this.panel2.TabIndex = 2;
 			this.panel2.Resize += new System.EventHandler(this.panel2_Resize);
-			this.panel2.Paint += new System.Windows.Forms.PaintEventHandler(this.panel2_Paint_1);
+			this.panel2.Paint += new System.Windows.Forms.PaintEventHandler(this.panel2_Paint);
 			// 
 			// tabPage8
 			// 
@@ -1803,11 +1803,11 @@ namespace Cowculator
 					CowDate.Value = DateTime.Now;
 				}
 				OOPAdjust.Value = (decimal)CowInfo.OOP_Feed.Adjust;
-				OOPDays.Value = (decimal)CowInfo.OOP_Feed.Days;
+				OOPDays.Value = CowInfo.OOP_Feed.Days;
 				TagCode.Text = CowInfo.TagCode;
 				NatAnNum.Text = CowInfo.NationalAnimalNumber;
 				DaysInMilk.Value = CowInfo.Milk.LactationDays;
-				LactationNum.Value = (decimal)CowInfo.Milk.Lactation;
+				LactationNum.Value = CowInfo.Milk.Lactation;
 				// This is the inverse of the To_Units conversion in SaveInfo, so the form always
 				// edits in kg.
 				decimal lactIPF = (decimal)CowInfo.IP_Feed.To_Kg(CowInfo.IP_Feed.InParlourFeed, CowData.Settings.MilkingsPerDAY, CowData.Settings.FeedPerUnit);
@@ -1998,7 +1998,7 @@ namespace Cowculator
 			// selected entry title below the rule.
 			// The fonts and the pen are released after each paint; the brush is the stock black one.
 			using (Font TitleFont = new Font("Arial", 14F), EntryFont = new Font("Arial", 10.25F))
-			using (Pen RulePen = new Pen(Brushes.Black, (float)2))
+			using (Pen RulePen = new Pen(Brushes.Black, 2))
 			{
 				e.Graphics.DrawImage(imageList1.Images[0], 5, 5, 32, 32);
 				e.Graphics.DrawString("TELLETIA Cowculator Cow Journal", TitleFont,
@@ -2009,7 +2009,7 @@ namespace Cowculator
 			}
 		}
 
-		private void listView1_SelectedIndexChanged(object sender, System.EventArgs e)
+		private void listView3_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			if (listView3.SelectedItems.Count > 0)
 			{
@@ -2084,7 +2084,7 @@ namespace Cowculator
 			}
 		}
 
-		private void listView1_SelectedIndexChanged_1(object sender, System.EventArgs e)
+		private void listView1_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			// The milking time choice only applies to archive rows 0 to 9. Difference and yield
 			// rows keep it disabled.
@@ -2166,7 +2166,7 @@ namespace Cowculator
 
 		}
 
-		private void panel2_Paint_1(object sender, PaintEventArgs e)
+		private void panel2_Paint(object sender, PaintEventArgs e)
 		{
 			MK3SLINK.Cow.Data CowInfo = CowData.GetCow(new MK3SLINK.Cow.Data(Pos));
 			this.milkRecordingsPane = new GraphPane(this.panel2.ClientRectangle,
@@ -2233,7 +2233,7 @@ namespace Cowculator
 						// Every entry except the selected one is copied, which drops the chosen
 						// entry while keeping the order of the rest.
 						if (i != (treeView1.SelectedNode.Index - 1))
-							temp.Add((MK3SLINK.Cow.Data.JournalEvent) CowInfo.Journal[i]);
+							temp.Add(CowInfo.Journal[i]);
 					}
 					CowInfo.Journal = temp;
 					

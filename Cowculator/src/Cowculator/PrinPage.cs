@@ -189,7 +189,7 @@ namespace Cowculator
 				int index 	= 0;
 				float milkAverage = 0;
 				float feedAverage = 0;
-				float tempMay		= 0;
+				float Tolerance		= 0;
 		
 				int totalAi 		= 0;
 				int ai 		= 0; int due = 0; int vet 	= 0;int mas 	= 0; int dry 	= 0;int test 	= 0;int bull 	= 0;int slow 	= 0;int Yield = 0;
@@ -245,17 +245,17 @@ namespace Cowculator
 						// The tolerance is a percentage of the first morning milking. For example,
 						// a morning of 20 with Percentage 10 gives 2, so a MilkYield outside 18 to
 						// 22 counts as a variation.
-						tempMay = (float)CowInfo.Milk.Milkings[0].Morning / 100.0f * CowData.Settings.Percentage;
-						if(CowInfo.Milk.MilkYield > (CowInfo.Milk.Milkings[0].Morning + tempMay))
+						Tolerance = CowInfo.Milk.Milkings[0].Morning / 100.0f * CowData.Settings.Percentage;
+						if(CowInfo.Milk.MilkYield > (CowInfo.Milk.Milkings[0].Morning + Tolerance))
 							Yield ++;
-						else if(CowInfo.Milk.MilkYield < (CowInfo.Milk.Milkings[0].Morning - tempMay))
+						else if(CowInfo.Milk.MilkYield < (CowInfo.Milk.Milkings[0].Morning - Tolerance))
 							Yield ++;
 					}
 				}
 
 				// index counts non-dry cows only, so this is the average over milking cows. With
 				// no such cows the float division gives NaN rather than throwing.
-				milkAverage /= (float)(index);
+				milkAverage /= index;
 
 				ev.Graphics.DrawString("Statistics" , new Font(FontFamily.GenericSansSerif, 10 / FontScale, FontStyle.Bold), printBrush, 10 , offset+ i*20);
 
@@ -343,9 +343,9 @@ namespace Cowculator
 						
 						ev.Graphics.DrawString(CowInfo.Cow.ToString(), printFont, printBrush, 15, 150+(row*20));
 						ev.Graphics.DrawString(CowInfo.Group.ToString("00"), printFont, printBrush, 60, 150+(row*20));
-						TempData = (float)CowInfo.IP_Feed.ToKgs(CowData.Settings.MilkingsPerDAY, CowData.Settings.FeedPerUnit);
+						TempData = CowInfo.IP_Feed.ToKgs(CowData.Settings.MilkingsPerDAY, CowData.Settings.FeedPerUnit);
 						ev.Graphics.DrawString(TempData.ToString("0.00"), printFont, printBrush, 130, 150+(row*20));
-						TempData = (float)((CowInfo.IP_Feed.TotalInParlourFeed) * (CowData.Settings.FeedPerUnit));
+						TempData = (CowInfo.IP_Feed.TotalInParlourFeed) * (CowData.Settings.FeedPerUnit);
 						ev.Graphics.DrawString(TempData.ToString("0.0"), printFont, printBrush, 205, 150+(row*20));
 
 						TempData = CowInfo.Milk.MilkYield;
