@@ -103,13 +103,13 @@ namespace Cowculator
 		{
 		}
 
-		// Function:	Form2_Load				
+		// Function:	CowInfo_Load				
 		// Purpose:		Event handler for loading of this form.
 		//				unused at this time.
 		// Parameters:	sender - object that sent the message.
 		//				e - arguments supplied by the object.
 		// Returns:		N/A
-		private void Form2_Load(object sender, System.EventArgs e)
+		private void CowInfo_Load(object sender, System.EventArgs e)
 		{
 		}
 
@@ -145,7 +145,7 @@ namespace Cowculator
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Form2";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.CowInfo_Closing);
-			this.Load += new System.EventHandler(this.Form2_Load);
+			this.Load += new System.EventHandler(this.CowInfo_Load);
 			this.Closed += new System.EventHandler(this.CowInfo_Closed);
 			this.ResumeLayout(false);
 

@@ -586,7 +586,7 @@ namespace Cowculator
                 settings.FeedPercentage = int.Parse(((string) Lines[10]).Split(new char[] { ':' })[1]);
                 settings.Farmer = (string) Lines[11];
                 settings.Activation = (string) Lines[12];
-                for (int i = 0; i < 0x10; i++)
+                for (int i = 0; i < 16; i++)
                 {
                     settings.SetGroup(i, new MK3SLINK.Cow.settings.groups(float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[0]), float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[1]), float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[2]), float.Parse(((string) Lines[14 + i]).Split(new char[] { ',' })[3]), ((string) Lines[14 + i]).Split(new char[] { ',' })[4]));
                 }
@@ -650,12 +650,12 @@ namespace Cowculator
                 this.Cows.Settings.Percentage = int.Parse(Values[0].ToString());
                 this.Cows.Settings.MilkYieldSource = short.Parse(Values[3].ToString());
                 this.Cows.Settings.IP_Comm = "COM" + short.Parse(Values[15].ToString()).ToString();
-                this.Cows.Settings.OOP_Comm = "COM" + short.Parse(Values[0x10].ToString()).ToString();
-                this.Cows.Settings.FeedforDRYCows = float.Parse(Values[0x12].ToString());
-                this.Cows.Settings.FeedPerUnit = float.Parse(Values[0x13].ToString());
+                this.Cows.Settings.OOP_Comm = "COM" + short.Parse(Values[16].ToString()).ToString();
+                this.Cows.Settings.FeedforDRYCows = float.Parse(Values[18].ToString());
+                this.Cows.Settings.FeedPerUnit = float.Parse(Values[19].ToString());
                 this.Cows.Settings.MilkingsPerDAY = int.Parse(Values[20].ToString());
-                this.Cows.Settings.FeedPercentage = int.Parse(Values[0x15].ToString());
-                for (int i = 0; i < 0x10; i++)
+                this.Cows.Settings.FeedPercentage = int.Parse(Values[21].ToString());
+                for (int i = 0; i < 16; i++)
                 {
                     // Each group line holds five comma-separated fields: four numbers followed by
                     // the group name.
@@ -763,11 +763,11 @@ namespace Cowculator
                         // A first value below 26 is used as the lactation and one above 81 takes
                         // the second value. From 26 to 81 the lactation is left as CreateCow set
                         // it.
-                        if (FirstValue < 0x1a)
+                        if (FirstValue < 26)
                         {
                             CurrentCow.Milk.Lactation = FirstValue;
                         }
-                        else if (FirstValue > 0x51)
+                        else if (FirstValue > 81)
                         {
                             CurrentCow.Milk.Lactation = SecondValue;
                         }
@@ -802,7 +802,7 @@ namespace Cowculator
                     CurrentCow.CalvingDate =
                         DateField[4] + "" + DateField[5] + "/" +
                         DateField[2] + "" + DateField[3] + "/";
-                    if (Year > 0x50)
+                    if (Year > 80)
                     {
                         CurrentCow.CalvingDate += "19";
                     }
@@ -898,7 +898,7 @@ namespace Cowculator
                 writer.WriteLine(this.Cows.Settings.Farmer);
                 writer.WriteLine(this.Cows.Settings.Activation);
                 writer.WriteLine("[GROUPS]");
-                for (int i = 0; i < 0x10; i++)
+                for (int i = 0; i < 16; i++)
                 {
                     group = this.Cows.Settings.GetGroup(i);
                     writer.WriteLine(group.mPlus.ToString("00") + "," + group.minFeed.ToString("000") + "," + group.maxFeed.ToString("000") + "," + group.concRate.ToString("0000.0") + "," + group.Name.ToString());
